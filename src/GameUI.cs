@@ -879,10 +879,10 @@ public class GameUI : MonoBehaviour
     {
         Color c = Camera.main.backgroundColor;
         // Both numbers are 0-based level indices, the finished level and the next one.
-        LevelBar.transform.Find("level").GetComponent<NumberTool>().setDynamicNumber(GameData.instance().pd.level);
-        LevelBar.transform.Find("next").GetComponent<NumberTool>().setDynamicNumber(GameData.instance().pd.level + 1);
-        LevelBar.transform.Find("next").GetComponent<NumberTool>().setColorOfNumber(c);
-        LevelBar.transform.Find("level").GetComponent<NumberTool>().setColorOfNumber(c);
+        LevelBar.transform.Find("level").GetComponent<NumberLayout>().SetNumber(GameData.instance().pd.level);
+        LevelBar.transform.Find("next").GetComponent<NumberLayout>().SetNumber(GameData.instance().pd.level + 1);
+        LevelBar.transform.Find("next").GetComponent<NumberLayout>().SetColor(c);
+        LevelBar.transform.Find("level").GetComponent<NumberLayout>().SetColor(c);
     }
 
     private void hideLevel()

@@ -33,7 +33,7 @@ public class PlayerData  {
     public string serialize()
     {
         string data;
-        if (UnityEngine.GameObject.Find("Script").GetComponent<Main>().mode == GameMode.LEVEL)
+        if (UnityEngine.GameObject.Find("Script").GetComponent<Main>().mode == Main.PlayMode.Level)
         {
             data = UnityEngine.GameObject.Find("Script").GetComponent<Main>().GetSaveData();
             // "default,0,0,0" counts as no level progress, so the previous data is kept.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class Transfer : MonoBehaviour {
-    private string url = "http://config.example/adinfo.json";
+    public string url = "http://config.example/adinfo.json";
     public JSON_Status js = new JSON_Status();
     /// <summary>
     /// Must run through StartCoroutine; on a network error js is left unchanged, starting from the
