@@ -98,6 +98,8 @@ public static class Program
         return string.Empty;
     }
 
+    static bool Under(Transform t, GameObject top) { return top != null && t != null && (t.gameObject == top || Under(t.parent, top)); }
+
     static string Path(Transform t) { return t.parent == null ? t.gameObject.name : Path(t.parent) + "/" + t.gameObject.name; }
 
     // What the renderer would show: each active object under path, its world position and what
@@ -105,11 +107,12 @@ public static class Program
     public static string Show(string path)
     {
         StringBuilder sb = new StringBuilder();
+        GameObject top = path == null ? null : GameObject.Find(path);
+        if (path != null && top == null) sb.Append("nothing at ").Append(path).Append('\n');
         foreach (GameObject go in EngineLoop.SceneObjects)
         {
-            if (!go.activeInHierarchy) continue;
+            if (!go.activeInHierarchy || path != null && !Under(go.transform, top)) continue;
             string p = Path(go.transform);
-            if (path != null && p != path && !p.StartsWith(path + "/")) continue;
             Vector3 pos = go.transform.position;
             sb.Append(p).Append(" at ").Append(pos);
             SpriteRenderer r = go.GetComponent<SpriteRenderer>();

@@ -107,9 +107,9 @@ public static class Scene
         cam.AddComponent<Camera>();
     }
 
-    static NumberLayout Number(string name, GameObject parent, float x = 0, float y = 0)
+    static NumberLayout Number(string name, GameObject parent, float x = 0, float y = 0, float z = 0)
     {
-        NumberLayout n = Spr(name, parent, x, y).gameObject.AddComponent<NumberLayout>();
+        NumberLayout n = Spr(name, parent, x, y, z).gameObject.AddComponent<NumberLayout>();
         n.digits = new Sprite[10];
         for (int i = 0; i < 10; i++) n.digits[i] = Sp(i.ToString());
         return n;

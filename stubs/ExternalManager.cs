@@ -25,7 +25,7 @@ public class ExternalManager : MonoBehaviour
     // A message to the other components of this object: this one has the same method names.
     void Answer(string method, object arg)
     {
-        foreach (Component c in gameObject.components.ToArray())
+        foreach (Component c in GetComponents<Component>())
             if (c != this) EngineLoop.Call(c, method, arg == null ? null : new object[] { arg });
     }
 

@@ -64,6 +64,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
     }
 

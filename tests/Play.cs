@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The example's scene in a fresh data folder, driven by the example's commands.
+public class Play : IDisposable
+{
+    public readonly string Data = Path.Combine(Path.GetTempPath(), "sumtest-" + Guid.NewGuid().ToString("N"));
+
+    public Play() { Restart(); }
+
+    // A new launch on the same data folder.
+    public void Restart()
+    {
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Scene.LoadGame(Data);
+    }
+
+    public string Do(params string[] commands)
+    {
+        return string.Concat(commands.Select(Program.Command));
+    }
+
+    public static T Get<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+    public static Main Main { get { return Get<Main>("Script"); } }
+    public static GameUI UI { get { return Get<GameUI>("Script"); } }
+    public static PlayerData Pd { get { return GameData.instance().pd; } }
+
+    // The intro's tap: the player's game (the tutorial on a fresh folder).
+    public void ToBoard() { Do("wait 4.5", "tap 0 12", "wait 1.5"); }
+
+    public void Dispose()
+    {
+        Assert.Empty(EngineLoop.errors);
+        Directory.Delete(Data, true);
+    }
+}
