@@ -129,6 +129,7 @@ public static class Program
             if (img != null) sb.Append(" image ").Append(img.sprite != null ? img.sprite.name : "-").Append(' ').Append(img.color);
             UnityEngine.UI.Text txt = go.GetComponent<UnityEngine.UI.Text>();
             if (txt != null) sb.Append(" text \"").Append(txt.text).Append("\" ").Append(txt.color);
+            if (go.GetComponent<AudioSource>() != null && go.GetComponent<AudioSource>().mute) sb.Append(" muted");
             if (go.GetComponent<Camera>() != null) sb.Append(" background ").Append(go.GetComponent<Camera>().backgroundColor);
             sb.Append(" scale ").Append(go.transform.localScale).Append('\n');
         }

@@ -93,7 +93,7 @@ public static class Scene
         foreach (string c in children)
         {
             if (c.EndsWith("Text")) Txt(c, d, c);
-            else if (c.EndsWith("Btn") || c.EndsWith("Button") || c == "bgbutton") Btn(c, d, 0, 0, c);
+            else if (c.EndsWith("Btn") || c.EndsWith("Button") || c == "bgbutton" || c == "Background") Btn(c, d, 0, 0, c);
             else Img(c, d);
         }
         d.SetActive(false);

@@ -292,7 +292,7 @@ public class GameUI : MonoBehaviour
             SettingBtn.gameObject.SetActive(true);
             SkinBtn.gameObject.SetActive(true);
 
-            GameObject.Find("Canvas/PlayScene/LevelUI").gameObject.SetActive(true);
+            GameObject.Find("Canvas/PlayScene").transform.Find("LevelUI").gameObject.SetActive(true);
         }
     }
 

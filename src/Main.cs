@@ -200,6 +200,8 @@ public class Main : MonoBehaviour {
 		else
 		{
 			isGameStart = true;
+			// A board saved while its Next button showed is solved already.
+			CheckBoard();
 		}
 	}
 

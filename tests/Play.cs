@@ -13,6 +13,14 @@ public class Play : IDisposable
 
     public Play() { Restart(); }
 
+    // A player who has reached the level, with the PlayerData line's other fields as given.
+    public Play(int level, string rest = "1^default,0,0,0^^1^0^0,1,1,1")
+    {
+        Directory.CreateDirectory(Data);
+        File.WriteAllText(Path.Combine(Data, "PlayerData.txt"), "4^" + level + "^" + rest + "\n");
+        Restart();
+    }
+
     // A new launch on the same data folder.
     public void Restart()
     {
@@ -32,6 +40,9 @@ public class Play : IDisposable
 
     // The intro's tap: the player's game (the tutorial on a fresh folder).
     public void ToBoard() { Do("wait 4.5", "tap 0 12", "wait 1.5"); }
+
+    // From the menu into level play.
+    public void Endless() { Do("wait 0.5", "send Canvas/HellowWorld HelloWorld GoToEndlessMode", "wait 1.5"); }
 
     public void Dispose()
     {
