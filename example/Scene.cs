@@ -102,7 +102,7 @@ public static class Scene
 
     static void Camera(float y)
     {
-        GameObject cam = Obj("Main Camera", null, 0, y, -10);
+        GameObject cam = Obj("MainCamera", null, 0, y, -10);
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
     }

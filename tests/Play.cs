@@ -11,22 +11,23 @@ public class Play : IDisposable
 {
     public readonly string Data = Path.Combine(Path.GetTempPath(), "sumtest-" + Guid.NewGuid().ToString("N"));
 
-    public Play() { Restart(); }
+    public Play()
+    {
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Restart();
+    }
 
     // A player who has reached the level, with the PlayerData line's other fields as given.
     public Play(int level, string rest = "1^default,0,0,0^^1^0^0,1,1,1")
     {
         Directory.CreateDirectory(Data);
         File.WriteAllText(Path.Combine(Data, "PlayerData.txt"), "4^" + level + "^" + rest + "\n");
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Restart();
     }
 
     // A new launch on the same data folder.
-    public void Restart()
-    {
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Scene.LoadGame(Data);
-    }
+    public void Restart() { Scene.LoadGame(Data); }
 
     public string Do(params string[] commands)
     {
@@ -43,6 +44,30 @@ public class Play : IDisposable
 
     // From the menu into level play.
     public void Endless() { Do("wait 0.5", "send Canvas/HellowWorld HelloWorld GoToEndlessMode", "wait 1.5"); }
+
+    static EqualVisual Unit(int id) { return Main.units.First(u => u.GetData().ID == id); }
+
+    static string Tap(Vector2 p) { return FormattableString.Invariant($"tap {p.x} {p.y}"); }
+
+    // Taps a misplaced element, then the element on its home: one element goes home.
+    public void SwapHome()
+    {
+        foreach (EqualVisual u in Main.units)
+            for (int i = 0; i < u.GetData().Length; i++)
+            {
+                EqualElementsData e = u.GetData().ElementsData[i];
+                if (e.ElementsValue < 0 || e.ParentID == u.GetData().ID && e.Index == i) continue;
+                Do(Tap(u.GetElementXY(i)), Tap(Unit(e.ParentID).GetElementXY(e.Index)));
+                return;
+            }
+    }
+
+    // Swaps by taps until this board is solved.
+    public void Solve()
+    {
+        var board = Main.units;
+        while (Main.units == board && Main.units.Any(u => !u.GetData().isEqual())) SwapHome();
+    }
 
     public void Dispose()
     {
