@@ -232,7 +232,7 @@ namespace UnityEngine
         {
             for (Type t = src.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(dst, Remap(f.GetValue(src), map));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(dst, Remap(f.GetValue(src), map));
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)
