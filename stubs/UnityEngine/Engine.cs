@@ -47,7 +47,7 @@ namespace UnityEngine
             objects.Clear(); components.Clear(); pendingDestroys.Clear(); routines.Clear();
             played.Clear(); lines.Clear(); errors.Clear();
             loaded = false; quit = false;
-            Time.time = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0;
+            Time.time = 0; Time.realtimeSinceStartup = 0;
             Input.Clear();
             if (Resetting != null) Resetting();
         }
@@ -185,7 +185,6 @@ namespace UnityEngine
             Input.EndFrame();
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += Time.deltaTime;
-            Time.frameCount++;
         }
 
         public static void Run(float seconds)
@@ -252,10 +251,9 @@ namespace UnityEngine
         public static float deltaTime { get { return 1f / 60f; } }
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -294,8 +292,8 @@ namespace UnityEngine
         public static int height { get { return 1280; } }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { Android, IPhonePlayer }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { Android }
 
     public static class Application
     {
