@@ -108,7 +108,7 @@ namespace UnityEngine
                 object r = m.Invoke(c, a);
                 if (r is IEnumerator e && c is MonoBehaviour mb) StartRoutine(mb, e);
             }
-            catch (TargetInvocationException ex) { Report(ex.InnerException); }
+            catch (Exception ex) { Report(ex is TargetInvocationException t ? t.InnerException : ex); }
             return true;
         }
 
