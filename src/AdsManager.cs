@@ -116,6 +116,8 @@ public class AdsManager : MonoBehaviour {
         reward = rewardFun;
         if (IsReadyIncentivizeAds())
         {
+            // Muted for the video; refreshUI restores the player's value.
+            GetComponent<GameUI>().AdsMute();
             androidAdSdk.showVideoAd(VideoAd_BLOCKID1);
             Debug.Log("播放成功");
         }

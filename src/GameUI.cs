@@ -302,7 +302,7 @@ public class GameUI : MonoBehaviour
         TipBtn.gameObject.SetActive(false);
         SettingBtn.gameObject.SetActive(false);
         SkinBtn.gameObject.SetActive(false);
-        GameObject.Find("Canvas/PlayScene/LevelUI").gameObject.SetActive(false);
+        GameObject.Find("Canvas/PlayScene").transform.Find("LevelUI").gameObject.SetActive(false);
     }
 
     public void ShowNewbie()

@@ -37,6 +37,9 @@ public class Main : MonoBehaviour {
 	private EqualVisual pickUnit;
 	private int pickSlot;
 
+	// Set when this board is solved, so it finishes once; a new board clears it.
+	private bool finished;
+
 	const string NoBoard = "default,0,0,0";
 
 	void Update()
@@ -84,10 +87,7 @@ public class Main : MonoBehaviour {
 			pickUnit.transform.Find("ElementSp" + pickSlot).GetComponent<NumberLayout>().SetScale(1.3f);
 			return;
 		}
-		EqualVisual other = pickUnit;
-		int otherSlot = pickSlot;
-		Drop();
-		ExchangeWithCoupleID(other.GetData().ID, otherSlot, unit.GetData().ID, slot);
+		ExchangeWithCoupleID(pickUnit.GetData().ID, pickSlot, unit.GetData().ID, slot);
 	}
 
 	// Lets go of the picked element: back to its laid-out size.
@@ -115,6 +115,8 @@ public class Main : MonoBehaviour {
 	//交換兩個元素
 	public void ExchangeWithCoupleID(int parentID, int index, int id, int i)
 	{
+		// Any swap lets go of the pick.
+		Drop();
 		EqualVisual a = Unit(parentID);
 		EqualVisual b = Unit(id);
 		EqualElementsData e = a.GetData().ElementsData[index];
@@ -140,11 +142,14 @@ public class Main : MonoBehaviour {
 	// All balanced: play stops and the units pose.
 	void CheckBoard()
 	{
+		if (finished)
+			return;
 		foreach (EqualVisual ev in units)
 		{
 			if (!ev.GetData().isEqual())
 				return;
 		}
+		finished = true;
 		isGameStart = false;
 		Drop();
 		foreach (EqualVisual ev in units)
@@ -193,15 +198,12 @@ public class Main : MonoBehaviour {
 			BuildLevel(pd.level);
 		}
 
-		if (pd.level == 0)
+		isGameStart = true;
+		// A board saved while its Next button showed is solved already.
+		CheckBoard();
+		if (pd.level == 0 && !finished)
 		{
 			Newbie();
-		}
-		else
-		{
-			isGameStart = true;
-			// A board saved while its Next button showed is solved already.
-			CheckBoard();
 		}
 	}
 
@@ -252,6 +254,7 @@ public class Main : MonoBehaviour {
 		EM.tipsPool = new List<string>();
 		units = new List<EqualVisual>();
 		pickUnit = null;
+		finished = false;
 
 		Transform stage = GameObject.Find("EV_Stage").transform;
 		foreach (string str in board.Split('$'))
@@ -355,8 +358,8 @@ public class Main : MonoBehaviour {
 		}
 		units = new List<EqualVisual>();
 		pickUnit = null;
+		// The shown hints stay saved until a new board is built.
 		EM.ClearPool();
-		EM.tipsPool = new List<string>();
 	}
 
 	// The board string, or "no progress".

@@ -31,6 +31,23 @@ public class BoardTests
     }
 
     [Fact]
+    public void ATutorialSolvedBeforeARestartContinuesWithItsNextButton()
+    {
+        using (Play p = new Play())
+        {
+            p.ToBoard();
+            p.SwapHome();
+            p.Do("wait 0.6", "pause 2");
+            p.Restart();
+            p.ToBoard();
+            Assert.True(Play.UI.NextBtn.gameObject.activeSelf);
+            p.Do("send Script GameUI NextLevel", "wait 6");
+            Assert.Equal(1, Play.Pd.level);
+            Assert.Equal(3, Play.Main.units.Count);
+        }
+    }
+
+    [Fact]
     public void ALevelIsSolvedBySwapsAndNextBringsTheNextBoard()
     {
         using (Play p = new Play(4))

@@ -84,13 +84,42 @@ public class HintTests
         using (Play p = new Play(3))
         {
             p.Endless();
-            p.Do("send Script GameUI ShowTips", "wait 3", "send Canvas/HellowWorld HelloWorld BackToMenu", "wait 1");
+            p.Do("send Script GameUI ShowTips", "wait 3", "send Canvas/HellowWorld HelloWorld BackToMenu", "wait 1", "pause 1");
             string key = Play.Pd.pdTipsPool.Single();
             p.Restart();
             p.Endless();
             Assert.True(Marked(key));
             Assert.Equal(new[] { key }, Play.Main.EM.tipsPool);
             Assert.DoesNotContain(key, Play.Main.EM.hidePool);
+        }
+    }
+
+    [Fact]
+    public void AHintDropsThePickSoTheNextTapPicksAgain()
+    {
+        using (Play p = new Play(3))
+        {
+            p.Endless();
+            p.Do(Play.Tap(Play.Main.units[0].GetElementXY(0)), "send Script GameUI ShowTips", "wait 3");
+            string board = Play.Main.GetSaveData();
+            p.Do(Play.Tap(Play.Main.units[1].GetElementXY(0)));
+            Assert.Equal(board, Play.Main.GetSaveData());
+        }
+    }
+
+    [Fact]
+    public void HintsLandingOnASolvedBoardFinishItOnce()
+    {
+        using (Play p = new Play(3))
+        {
+            p.Endless();
+            while (Play.Main.units.Sum(u => u.GetData().ElementsData.Where((e, i) => e.ElementsValue >= 0 && (e.ParentID != u.GetData().ID || e.Index != i)).Count()) > 2) p.SwapHome();
+            Assert.True(Play.Main.isGameStart);
+            Play.Pd.tips = 999;
+            for (int n = Play.Main.EM.hidePool.Count; n > 0; n--) p.Do("send Script GameUI ShowTips");
+            Umeng.Analytics.events.Clear();
+            p.Do("wait 3");
+            Assert.Single(Umeng.Analytics.events, "finishLevel 3");
         }
     }
 

@@ -47,7 +47,7 @@ public class Play : IDisposable
 
     static EqualVisual Unit(int id) { return Main.units.First(u => u.GetData().ID == id); }
 
-    static string Tap(Vector2 p) { return FormattableString.Invariant($"tap {p.x} {p.y}"); }
+    public static string Tap(Vector2 p) { return FormattableString.Invariant($"tap {p.x} {p.y}"); }
 
     // Taps a misplaced element, then the element on its home: one element goes home.
     public void SwapHome()

@@ -118,6 +118,22 @@ public class StartTests
     }
 
     [Fact]
+    public void ARewardedVideoLeavesTheSoundAsThePlayerSetIt()
+    {
+        using (Play p = new Play(3))
+        {
+            p.Endless();
+            AudioSource check = GameObject.Find("Audio/check").GetComponent<AudioSource>();
+            p.Do("send Script GameUI MusicONOFF", "send Script GameUI WatchADForSkin 3", "wait 0.1");
+            Assert.Equal(1, Play.Pd.mute);
+            Assert.True(check.mute);
+            p.Do("send Script GameUI MusicONOFF", "send Script GameUI WatchADForSkin 2", "wait 0.1");
+            Assert.Equal(0, Play.Pd.mute);
+            Assert.False(check.mute);
+        }
+    }
+
+    [Fact]
     public void BackTwiceOnTheMenuSavesAndQuits()
     {
         using (Play p = new Play(3))

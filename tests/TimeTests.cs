@@ -90,4 +90,18 @@ public class TimeTests
             Assert.Equal(13.5f, Time.time, 0.1f);
         }
     }
+
+    [Fact]
+    public void TimeAgainAfterTheMenuRunsTheClockAndAdvertAfterItHidesTheTimeUI()
+    {
+        using (Play p = Start())
+        {
+            p.Do("send Canvas/HellowWorld HelloWorld BackToMenu", "send Canvas/HellowWorld HelloWorld ExitTimeMode", "wait 1", "send Canvas/HellowWorld HelloWorld GotoTimeMode", "wait 1");
+            Assert.Equal("22.5s", Time.TimeText.text);
+            Assert.NotEmpty(Play.Main.units);
+            p.Do("send Canvas/HellowWorld HelloWorld BackToMenu", "send Canvas/HellowWorld HelloWorld ExitTimeMode", "wait 1", "send Canvas/HellowWorld HelloWorld GotoChallengeAdvertMode", "wait 1");
+            Assert.Null(GameObject.Find("TimeUI"));
+            Assert.NotNull(GameObject.Find("Introduce"));
+        }
+    }
 }
