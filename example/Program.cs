@@ -18,6 +18,7 @@ public static class Program
         {
             if (args[i] == "--data") data = args[i + 1];
             if (args[i] == "--scene") scene = args[i + 1];
+            if (args[i] == "--net") Command("net " + args[i + 1]);
         }
         if (scene == "demo") Scene.LoadDemo(data);
         else Scene.LoadGame(data);
@@ -135,7 +136,13 @@ public static class Program
         }
         foreach (string s in EngineLoop.played) sb.Append("sound ").Append(s).Append('\n');
         EngineLoop.played.Clear();
-        sb.Append("lines drawn a frame: ").Append(EngineLoop.lines.Count).Append('\n');
+        sb.Append("lines drawn a frame: ").Append(EngineLoop.lines.Count);
+        if (EngineLoop.lines.Count > 0)
+        {
+            Vector3[] ends = EngineLoop.lines.SelectMany(l => l).ToArray();
+            sb.Append(" from ").Append(new Vector2(ends.Min(e => e.x), ends.Min(e => e.y))).Append(" to ").Append(new Vector2(ends.Max(e => e.x), ends.Max(e => e.y)));
+        }
+        sb.Append('\n');
         foreach (string e in Umeng.Analytics.events) sb.Append("analytics ").Append(e).Append('\n');
         Umeng.Analytics.events.Clear();
         return sb.ToString();

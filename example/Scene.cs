@@ -100,11 +100,20 @@ public static class Scene
         return d;
     }
 
-    static void Camera(float y)
+    static GameObject Camera(float y)
     {
         GameObject cam = Obj("MainCamera", null, 0, y, -10);
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
+        return cam;
+    }
+
+    // Shown only once the scripts fade it in.
+    static void Faded(Graphic g)
+    {
+        Color c = g.color;
+        c.a = 0;
+        g.color = c;
     }
 
     static NumberLayout Number(string name, GameObject parent, float x = 0, float y = 0, float z = 0)
@@ -117,7 +126,7 @@ public static class Scene
 
     static void BuildGame()
     {
-        Camera(12.2f);
+        GameObject cam = Camera(12.2f);
 
         // Canvas (world space, scale 0.01): the menu at y 1220, the board's UI at 0, the
         // settings at -1230.
@@ -141,7 +150,7 @@ public static class Scene
         GameObject play = Obj("PlayScene", canvas);
         GameObject levelUI = Img("LevelUI", play, 0, 560).gameObject;
         Text lvText = Txt("LvText", levelUI, "Level");
-        Text levelNumber = Txt("LevelNumber", play, "1", 0, 520);
+        Text levelNumber = Txt("LevelNumber", levelUI, "1", 0, -40);
 
         GameObject settings = Obj("SettingScene", canvas, -720, -1230);
         GameObject page1 = Obj("Setting", settings, 720, 0);
@@ -154,10 +163,14 @@ public static class Scene
         GameObject page3 = Obj("Setting3", settings, 0, 0);
         Img("bg", page3);
         for (int i = 1; i <= 7; i++) Btn("LanBtn_" + i, page3, 0, 300 - i * 100, "Lan" + i);
-        Image sheetBg = Img("SheetBg", settings);
+        // The restart sheet and its background over the settings, in canvas coordinates.
+        Image sheetBg = Img("SheetBg", canvas, 0, -1230);
         sheetBg.gameObject.SetActive(false);
-        GameObject restart = Dialog("RestartSheet", settings, "DoneBtn", "CloseBtn");
+        GameObject restart = Dialog("RestartSheet", canvas, "DoneBtn", "CloseBtn");
         restart.transform.localPosition = new Vector3(0, -1900, 0);
+        // The no-connection dialog opens from the settings only.
+        GameObject pcti = Dialog("PCTI_Dialog", canvas, "bgbutton", "PCTIText", "LINE", "Image");
+        pcti.transform.localPosition = new Vector3(0, -1230, 0);
 
         GameObject newbie = Obj("Newbie", canvas);
         Img("bg", newbie).gameObject.SetActive(false);
@@ -174,11 +187,15 @@ public static class Scene
         Button closeShop = Btn("CloseShopBtn", shop, 0, 0, "Close");
         GameObject share = Dialog("ShareDiglog", play, "FBButton", "TwitterButton", "WeiboButton", "pictureEdge", "Button", "LINE", "LINE1", "Title", "PCTIText", "Background");
         Btn("picture", share);
+        Faded(share.transform.Find("PCTIText").GetComponent<Text>());
         GameObject hint = Dialog("HintInstruction", play, "bg", "tip", "CloseBtn", "LINE", "LINE2", "Title", "Image");
-        GameObject skin = Obj("SkinPanel", play);
+        // The skin panel opens from the menu and from play: it follows the camera.
+        GameObject skin = Obj("SkinPanel", cam, 0, 0, 10);
+        skin.transform.localScale = new Vector3(0.01f, 0.01f, 1);
         Img("background", skin);
         GameObject scroll = Dialog("scroll", skin, "LINE1", "LINE2", "Title", "PCTIText");
         scroll.SetActive(true);
+        Faded(scroll.transform.Find("PCTIText").GetComponent<Text>());
         for (int i = 1; i <= 4; i++)
         {
             Img("SkinStyle_" + i + "_bg", scroll, 0, 300 - i * 150);
@@ -187,7 +204,6 @@ public static class Scene
         skin.SetActive(false);
         GameObject removeAds = Dialog("RemoveAdsDialog", play, "GetBtn", "bgbutton", "Text", "WordText", "LINE", "Image");
         Btn("RemoveAdsBtn", removeAds, 0, -110, "$");
-        GameObject pcti = Dialog("PCTI_Dialog", play, "bgbutton", "PCTIText", "LINE", "Image");
         GameObject promotion = Dialog("PromotionDialog", play, "RemoveAdsBtn", "GetBtn", "bgbutton", "WordText", "LINE", "Image");
         GameObject toast = Obj("toast", play, 0, -400);
         Img("bg", toast);
@@ -202,8 +218,8 @@ public static class Scene
         Text timeText = Txt("TimeText", timeUI, "", 270, 530);
         Text levelText = Txt("LevelText", timeUI, "", 0, 530);
         GameObject pop = Obj("Pop", play);
-        Img("bg", pop);
-        Txt("Text", pop, "");
+        Faded(Img("bg", pop));
+        Faded(Txt("Text", pop, ""));
         GameObject score = Dialog("ScoreDialog", play, "MenuButton", "RetryButton", "GCButton", "background", "LINE", "ScoreText");
         GameObject cont = Dialog("ContinueDialog", play, "CloseBtn", "PlayADBtn", "bgbutton", "WordText", "LINE", "Image");
 
@@ -216,7 +232,13 @@ public static class Scene
         GameObject stage = Obj("Stage", null, 8.1f, -0.6f);
         GameObject ev = Obj("EV_Stage", stage, -8.1f, 0.6f);
         ev.AddComponent<StageSet>();
-        ev.AddComponent<GizmosStage>();
+        // The grid over the board's cells.
+        GizmosStage grid = ev.AddComponent<GizmosStage>();
+        grid.ox = -4f;
+        grid.oy = -4.8f;
+        grid.dx = 8f;
+        grid.dy = 9.6f;
+        grid.gap = 0.8f;
 
         GameObject element = EngineLoop.MakePrefab(Number("ElementSp", null).gameObject);
         Spr("MessupTip", element).gameObject.SetActive(false);
@@ -256,7 +278,8 @@ public static class Scene
         Obj("FingerGestures", null).AddComponent<PageView>();
         Obj("ShopListener", null).AddComponent<ShopListener>();
         Obj("Leanlocalization", null).AddComponent<Lean.Localization.LeanLocalization>();
-        Spr("NiebieFinger", null, 0, 0, -1).gameObject.AddComponent<Motion>();
+        // The tutorial finger waits out of view until a script puts it somewhere.
+        Spr("NiebieFinger", null, 0, -25, -1).gameObject.AddComponent<Motion>();
 
         // The small effect scripts the scene holds.
         GameObject loading = Obj("Loading", null, 0, -20);
