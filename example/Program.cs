@@ -83,9 +83,7 @@ public static class Program
         if (go == null) return "no object " + path + "\n";
         Component c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == component);
         if (c == null) return "no " + component + " on " + path + "\n";
-        MethodInfo m = null;
-        for (Type t = c.GetType(); t != null && m == null; t = t.BaseType)
-            m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method);
+        MethodInfo m = EngineLoop.Method(c.GetType(), method);
         if (m == null) return "no method " + component + "." + method + "\n";
         object[] args = null;
         ParameterInfo[] ps = m.GetParameters();

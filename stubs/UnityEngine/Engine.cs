@@ -84,7 +84,8 @@ namespace UnityEngine
 
         static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        static MethodInfo Method(Type type, string name)
+        // The method of that name on the type or a base type, private ones too; null when none.
+        public static MethodInfo Method(Type type, string name)
         {
             string key = type.FullName + ":" + name;
             if (methods.TryGetValue(key, out MethodInfo m)) return m;
