@@ -139,16 +139,22 @@ public class Main : MonoBehaviour {
 		CheckBoard();
 	}
 
-	// All balanced: play stops and the units pose.
-	void CheckBoard()
+	// Every unit balanced.
+	public bool Solved()
 	{
-		if (finished)
-			return;
 		foreach (EqualVisual ev in units)
 		{
 			if (!ev.GetData().isEqual())
-				return;
+				return false;
 		}
+		return true;
+	}
+
+	// All balanced: play stops and the units pose.
+	void CheckBoard()
+	{
+		if (finished || !Solved())
+			return;
 		finished = true;
 		isGameStart = false;
 		Drop();

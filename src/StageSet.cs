@@ -66,8 +66,7 @@ public class StageSet : MonoBehaviour {
 			}
 		}
 
-		bool solved = true;
-		while (solved)
+		do
 		{
 			// Every element home first, so a redo starts from the solved board again.
 			List<EqualElementsData> all = new List<EqualElementsData>();
@@ -93,14 +92,8 @@ public class StageSet : MonoBehaviour {
 				datas[a].ElementsData[slots[a]] = datas[b].ElementsData[slots[b]];
 				datas[b].ElementsData[slots[b]] = t;
 			}
-
-			solved = true;
-			foreach (EqualVisual ev in units)
-			{
-				if (!ev.GetData().isEqual())
-					solved = false;
-			}
 		}
+		while (main.Solved());
 
 		foreach (EqualVisual ev in units)
 		{
