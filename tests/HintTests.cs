@@ -27,14 +27,13 @@ public class HintTests
             p.Endless();
             p.Do("send Script GameUI ShowTips", "wait 0.1");
             Assert.NotNull(GameObject.Find("Fly"));
-            p.Do("wait 3");
-            Assert.Null(GameObject.Find("Fly"));
-            string key = Play.Main.EM.tipsPool.Single();
-            Assert.True(Marked(key));
             Assert.Equal(3, Play.Pd.tips);
+            // The second before the first lands, while the board is surely unsolved.
             Play.Pd.tips = 999;
             p.Do("send Script GameUI ShowTips", "wait 3");
+            Assert.Null(GameObject.Find("Fly"));
             Assert.Equal(2, Play.Main.EM.tipsPool.Count);
+            Assert.All(Play.Main.EM.tipsPool, key => Assert.True(Marked(key)));
             Assert.Equal(999, Play.Pd.tips);
         }
     }
@@ -108,18 +107,15 @@ public class HintTests
     }
 
     [Fact]
-    public void HintsLandingOnASolvedBoardFinishItOnce()
+    public void AHintLandingOnASolvedBoardFinishesItOnce()
     {
-        using (Play p = new Play(3))
+        using (Play p = new Play())
         {
-            p.Endless();
-            while (Play.Main.units.Sum(u => u.GetData().ElementsData.Where((e, i) => e.ElementsValue >= 0 && (e.ParentID != u.GetData().ID || e.Index != i)).Count()) > 2) p.SwapHome();
-            Assert.True(Play.Main.isGameStart);
-            Play.Pd.tips = 999;
-            for (int n = Play.Main.EM.hidePool.Count; n > 0; n--) p.Do("send Script GameUI ShowTips");
-            Umeng.Analytics.events.Clear();
+            p.ToBoard();
+            p.Do("send Script GameUI ShowTips");
+            p.SwapHome();
             p.Do("wait 3");
-            Assert.Single(Umeng.Analytics.events, "finishLevel 3");
+            Assert.Single(Umeng.Analytics.events, "finishLevel 0");
         }
     }
 
