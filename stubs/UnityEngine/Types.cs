@@ -109,7 +109,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) { rng = new System.Random(seed); }
         public static float value { get { return (float)rng.NextDouble(); } }
         // The upper bound is excluded.
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
