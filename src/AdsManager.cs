@@ -7,15 +7,18 @@ public class AdsManager : MonoBehaviour {
 
     private AndroidVideoAdListener androidVideoAdListener;
     public static bool flag = false;
+    // Whether the closed video was watched to its end.
+    static bool rewarded = false;
     /// <summary>
     /// The close callback only raises the static flag; Update picks it up on a later frame and runs
-    /// refreshUI there. Any isReward value raises it.
+    /// refreshUI there. Any isReward value raises it; refreshUI rewards only a video watched to its end.
     /// </summary>
     public class CallbackExample:AndroidVideoAdListener
     { 
         public void onAdClose(String ourBlockId, bool isReward)
         {
             Debug.Log("播放成功: "  + ourBlockId +"   "+ isReward);
+            rewarded = isReward;
             flag = true;
         }
         public void onPlayFailed()
@@ -114,6 +117,7 @@ public class AdsManager : MonoBehaviour {
     {
         // Stored on every call, even when no video is ready.
         reward = rewardFun;
+        cancel = cancelFun;
         if (IsReadyIncentivizeAds())
         {
             // Muted for the video; refreshUI restores the player's value.
@@ -127,13 +131,22 @@ public class AdsManager : MonoBehaviour {
 
 
     OnCallBack reward;
+    OnCallBack cancel;
     public void refreshUI()
     {
         Debug.Log("refreshUI");
         // Needs a GameUI component on this same GameObject.
         GetComponent<GameUI>().ResumeAdsMute();
         Debug.Log("GetComponent");
-        if (reward != null)
+        if (!rewarded)
+        {
+            // Closed before its end: no reward.
+            if (cancel != null)
+            {
+                cancel();
+            }
+        }
+        else if (reward != null)
         {
             reward();
             Debug.Log("reward");

@@ -387,8 +387,11 @@ public class EqualVisual : MonoBehaviour {
 			}
 
 			// Delayed to match the check sound, so the balanced colours appear as the dot bounce
-			// is under way. The unbalanced branch restyles immediately instead.
-			Invoke("mystyle", 0.25f);
+			// is under way; a skin change restyles at once, as the unbalanced branch does.
+			if (layoutAnimationTime == 0)
+				mystyle();
+			else
+				Invoke("mystyle", 0.25f);
         }
         else
         {
@@ -835,8 +838,8 @@ public class EqualVisual : MonoBehaviour {
 		//第四次 赞下去
 		iTween.ScaleTo(icon, iTween.Hash("scale", new Vector3(0.5f, 0.5f, 0), "time", 0.2f, "easetype", iTween.EaseType.easeInBack, "delay", 1.0f+0.9f));
 		// Spreads the icons evenly across x from -1.6 to 1.6 by ID. Example: count 5, ID 2 gives
-		// -1.6 + 2*3.2/4 = 0; ID 0 gives -1.6 and ID 4 gives 1.6.
-		iTween.MoveTo(icon, iTween.Hash("position", new Vector3(-1.6f + data.ID * 3.2f / (count - 1), 0.8f, 1f), "time", 0.35f, "delay",1.0f+0.9f));
+		// -1.6 + 2*3.2/4 = 0; ID 0 gives -1.6 and ID 4 gives 1.6. A lone icon sits at 0.
+		iTween.MoveTo(icon, iTween.Hash("position", new Vector3(-1.6f + (count > 1 ? data.ID * 3.2f / (count - 1) : 1.6f), 0.8f, 1f), "time", 0.35f, "delay",1.0f+0.9f));
 		
 		//变形
 		iTween.ScaleTo(icon, iTween.Hash("scale", new Vector3(0.4f, 0.6f, 0), "time", 0.15f, "easetype", iTween.EaseType.linear, "delay", data.ID*0.05f+4.5F- delaytime));

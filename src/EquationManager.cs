@@ -242,10 +242,19 @@ public class EquationManager : MonoBehaviour
 
 
 			// Each level adds one decoy pair summing to the same value, using a first element
-			// unused by the real pair and by earlier decoys. This loops forever if no such element
-			// is left in range.
+			// unused by the real pair and by earlier decoys. Once no such element is left in
+			// range, this target gets no more decoys.
 			for(int j = 0; j < messupLevel; j++)
 			{
+				List<int> free = new List<int>();
+				for(int k = System.Math.Max(1,messUpData.value - 9); k < System.Math.Min(9, messUpData.value-1); k++)
+				{
+					if(k != messUpData.elementsArr[0] && k != messUpData.elementsArr[1] && !messupUnits.Contains(k))
+						free.Add(k);
+				}
+				if(free.Count == 0)
+					break;
+
 				int element = Random.Range(System.Math.Max(1,messUpData.value - 9), System.Math.Min(9, messUpData.value-1));
 				
 				while(element == messUpData.elementsArr[0]
@@ -509,7 +518,9 @@ public class EquationManager : MonoBehaviour
 			int validIndex = Random.Range(0, ValidBowl.Count);
 			int value = ValidBowl[validIndex];
 			
-			ScatterBowl.Add(value);
+			// Each digit once, so a repeat cannot break a run in the scan below.
+			if(!ScatterBowl.Contains(value))
+				ScatterBowl.Add(value);
 			ScatterBowl.Sort();
 			
 			// Zero is allowed at most once as a scatter digit.

@@ -23,7 +23,8 @@ public class GameObjectShadow : MonoBehaviour {
         }
         shadow.transform.parent = gameObject.transform;
         shadow.transform.localPosition = position;
-        shadow.transform.localRotation = gameObject.transform.localRotation;
+        // The child turns with this object already.
+        shadow.transform.localRotation = Quaternion.identity;
         if (shadow.GetComponent<SpriteRenderer>() == null)
         {
             shadow.AddComponent<SpriteRenderer>();

@@ -1295,7 +1295,8 @@ public class GameUI : MonoBehaviour
         System.IO.File.WriteAllBytes(_path, _bytes);
 
         // ShowShootting builds its preview sprite from this texture, so it needs a capture to have
-        // run first.
+        // run first. The previous capture's texture is freed.
+        Destroy(shoottingTexture);
         shoottingTexture = tex;
 
         GetComponent<ExternalManager>().ShareApp(Lean.Localization.LeanLocalization.GetTranslationText("ShareText") + "https://play.google.com/store/apps/details?id=com.elrivik.summation", _path);
@@ -1883,8 +1884,11 @@ public class GameUI : MonoBehaviour
 
     private void GetPromotionADReward()
     {
-        // A promotion ad is worth 5 hints, more than the 3 from the hint shop.
-        GameData.instance().pd.tips += 5;
+        // A promotion ad is worth 5 hints, more than the 3 from the hint shop; unlimited (999) stays.
+        if (GameData.instance().pd.tips != 999)
+        {
+            GameData.instance().pd.tips += 5;
+        }
 
         GameObject btn1 = PromotionDialog.transform.Find("GetBtn").gameObject;
         btn1.gameObject.SetActive(true);

@@ -215,7 +215,7 @@ public class HelloWorld : MonoBehaviour
             GameObject.Find("Audio/button_2").GetComponent<AudioSource>().Play();
 
             // Camera moves to the board at y 0; BackToMenu returns it to y 12.2.
-            iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0, 0, -10), "time", 1.0f, "ease", Ease.InBack));
+            iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0, 0, -10), "time", 1.0f, "easetype", iTween.EaseType.easeInBack));
             
             GameObject.Find("Script").GetComponent<Main>().mode = Main.PlayMode.Endless;
 
@@ -237,7 +237,7 @@ public class HelloWorld : MonoBehaviour
         {  
             GameObject.Find("Audio/button_2").GetComponent<AudioSource>().Play();
 
-            iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0, 0, -10), "time", 1.0f, "ease", Ease.InBack));
+            iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0, 0, -10), "time", 1.0f, "easetype", iTween.EaseType.easeInBack));
             
             GameObject.Find("Script").GetComponent<Main>().mode = Main.PlayMode.Advert;
 
@@ -255,7 +255,7 @@ public class HelloWorld : MonoBehaviour
         {  
             GameObject.Find("Audio/button_2").GetComponent<AudioSource>().Play();
 
-            iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0, 0, -10), "time", 1.0f, "ease", Ease.InBack));
+            iTween.MoveTo(Camera.main.gameObject, iTween.Hash("position", new Vector3(0, 0, -10), "time", 1.0f, "easetype", iTween.EaseType.easeInBack));
             
             GameObject.Find("Script").GetComponent<Main>().mode = Main.PlayMode.Time;
 
@@ -286,9 +286,12 @@ public class HelloWorld : MonoBehaviour
             
             GameObject.Find("Script").GetComponent<Main>().mode = Main.PlayMode.None;
             
-            // The menu buttons appear only once the player has reached a level above 0.
+            // The menu buttons appear only once the player has reached a level above 0; before
+            // that the intro's tap prompt comes back, after the board is cleared.
             if( GameData.instance().pd.level > 0 )
                 ShowMenu();
+            else
+                Invoke("tapcircle", 1);
 
             // The board is cleared 0.5s later, while the camera is moving away.
             Invoke("ClearBoard", 0.5f);

@@ -79,9 +79,11 @@ public class TimeMode : MonoBehaviour {
             float s_time = Time.realtimeSinceStartup;
             // 获取应用程序不是当前前言的时间
             float PauseTime = s_time - p_time;
-            // May go below zero; Update then ends the challenge on the next frame if one is
-            // running.
-            time -= PauseTime;
+            // Only a running challenge loses the time. May go below zero; Update then ends the
+            // challenge on the next frame.
+            if (isStartChallenge) {
+                time -= PauseTime;
+            }
         }
     }
 
@@ -263,6 +265,8 @@ public class TimeMode : MonoBehaviour {
         GetComponent<Main>().isGameStart = true;
         isWatchAD = false;
         isStartChallenge = true;
+        // The ad's time in the background does not count against the new countdown.
+        p_time = Time.realtimeSinceStartup;
         GetComponent<TimeMode>().time = 20f + (level * 3.5f);
         popTimeAndLevel(time);
         HideContinueDialog();

@@ -1,5 +1,6 @@
 // Stand-in for the Android ad-mediation SDK: ads are ready once initialised and showing one is
-// recorded and printed; no real ad is shown. A video counts as watched to the end.
+// recorded and printed; no real ad is shown. A video counts as watched to the end unless a test
+// sets closedEarly.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,8 +17,10 @@ public class AndroidAdSdk
 {
     // The ads shown: "interstitial BLOCK" or "video BLOCK".
     public static List<string> shown = new List<string>();
+    // Set by a test: the player closes the video before its end.
+    public static bool closedEarly;
 
-    static AndroidAdSdk() { EngineLoop.Resetting += () => shown.Clear(); }
+    static AndroidAdSdk() { EngineLoop.Resetting += () => { shown.Clear(); closedEarly = false; }; }
 
     bool interstitialReady, videoReady;
     AndroidVideoAdListener listener;
@@ -46,7 +49,7 @@ public class AndroidAdSdk
             return;
         }
         Show("video " + blockId);
-        listener.onAdClose(blockId, true);
+        listener.onAdClose(blockId, !closedEarly);
     }
 
     static void Show(string ad)

@@ -75,6 +75,17 @@ public class BoardTests
     }
 
     [Fact]
+    public void ALoneSolvedUnitBloomsItsIconAtTheCentre()
+    {
+        using (Play p = new Play(3, "1^0,5,2/2,0,0,3,0,1/1/null,0,0,0,0#4,5,1^^1^0^0,1,1,1"))
+        {
+            p.Endless();
+            p.Do("wait 0.6", "send Script GameUI NextLevel", "wait 2.5");
+            Assert.Equal(0, GameObject.Find("icon0").transform.position.x, 1);
+        }
+    }
+
+    [Fact]
     public void BackToMenuSavesTheBoardAndEndlessContinuesIt()
     {
         using (Play p = new Play(3))
@@ -141,6 +152,8 @@ public class BoardTests
                 foreach (EqualElementsData e in all) datas.First(d => d.ID == e.ParentID).ElementsData[e.Index] = e;
                 Assert.True(Solved);
             }
+            // Decoys for several targets run out of first elements; the generator still ends.
+            Assert.True(System.Threading.Tasks.Task.Run(() => { for (int i = 0; i < 5; i++) Play.Main.EM.GenerateNumberWithMessup(3, 2); }).Wait(10000));
         }
     }
 }

@@ -19,6 +19,10 @@ public class StartTests
             Assert.Equal(2, Play.Main.EM.GetPoolCount());
             Assert.NotNull(GameObject.Find("EV_Stage/EqualVisual1"));
             Assert.True(Play.Main.isGameStart);
+            // Before level 1 the menu has no buttons: its tap takes the player back.
+            p.Do("send Canvas/HellowWorld HelloWorld BackToMenu", "wait 1.5", "tap 0 12", "wait 1.5");
+            Assert.Equal(Main.PlayMode.Level, Play.Main.mode);
+            Assert.Equal(2, Play.Main.units.Count);
         }
     }
 
@@ -104,7 +108,7 @@ public class StartTests
     }
 
     [Fact]
-    public void PromotionAdGivesFiveHints()
+    public void PromotionAdGivesFiveHintsButNoneForAVideoClosedEarlyAndKeepsUnlimited()
     {
         using (Play p = new Play(3))
         {
@@ -114,6 +118,15 @@ public class StartTests
             Assert.NotNull(GameObject.Find("PromotionDialog/GetBtn"));
             p.Do("send Script GameUI HidePromotionDialog", "wait 1.1");
             Assert.Null(GameObject.Find("PromotionDialog"));
+
+            AndroidAdSdk.closedEarly = true;
+            p.Do("send Script GameUI ShowPromotionDialog", "wait 1", "send Script GameUI PromotionWatchAD", "wait 0.1");
+            Assert.Equal(9, Play.Pd.tips);
+            Assert.True(GameObject.Find("PromotionDialog/bgbutton").GetComponent<Button>().enabled);
+            AndroidAdSdk.closedEarly = false;
+            Play.Pd.tips = 999;
+            p.Do("send Script GameUI PromotionWatchAD", "wait 0.1");
+            Assert.Equal(999, Play.Pd.tips);
         }
     }
 
@@ -181,6 +194,9 @@ public class StartTests
             Assert.Equal(Vector3.zero, GameObject.Find("Petal").transform.localScale);
             Assert.Null(GameObject.Find("Burst"));
             Assert.NotNull(GameObject.Find("ShadowSprite/shadow"));
+            GameObject.Find("ShadowSprite").transform.localEulerAngles = new Vector3(0, 0, 30);
+            p.Do("send ShadowSprite GameObjectShadow Refresh");
+            Assert.Equal(30, GameObject.Find("ShadowSprite/shadow").transform.eulerAngles.z, 1);
             StringWriter output = new StringWriter();
             System.Console.SetOut(output);
             p.Do("send ShortDataTool ShortDataTool aaa");

@@ -71,6 +71,7 @@ namespace UnityEngine
     {
         public Vector3 eulerAngles;
         public static Quaternion Euler(float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
+        public static Quaternion identity { get { return Euler(0, 0, 0); } }
     }
 
     // Translation and scale, as Transform.localToWorldMatrix gives them here.
