@@ -153,7 +153,9 @@ public class BoardTests
                 Assert.True(Solved);
             }
             // Decoys for several targets run out of first elements; the generator still ends.
-            Assert.True(System.Threading.Tasks.Task.Run(() => { for (int i = 0; i < 5; i++) Play.Main.EM.GenerateNumberWithMessup(3, 2); }).Wait(10000));
+            System.Threading.Thread t = new System.Threading.Thread(() => { for (int i = 0; i < 5; i++) Play.Main.EM.GenerateNumberWithMessup(3, 2); }) { IsBackground = true };
+            t.Start();
+            Assert.True(t.Join(10000));
         }
     }
 }
