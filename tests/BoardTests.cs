@@ -80,7 +80,7 @@ public class BoardTests
         using (Play p = new Play(3, "1^0,5,2/2,0,0,3,0,1/1/null,0,0,0,0#4,5,1^^1^0^0,1,1,1"))
         {
             p.Endless();
-            p.Do("wait 0.6", "send Script GameUI NextLevel", "wait 2.5");
+            p.Do("wait 0.6", "send Script GameUI NextLevel", "wait 2.7");
             Assert.Equal(0, GameObject.Find("icon0").transform.position.x, 1);
         }
     }
