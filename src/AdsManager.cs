@@ -6,20 +6,21 @@ public class AdsManager : MonoBehaviour {
 
 
     private AndroidVideoAdListener androidVideoAdListener;
-    public static bool flag = false;
+    public static bool isAdClosed = false;
     // Whether the closed video was watched to its end.
     static bool rewarded = false;
     /// <summary>
-    /// The close callback only raises the static flag; Update picks it up on a later frame and runs
-    /// refreshUI there. Any isReward value raises it; refreshUI rewards only a video watched to its end.
+    /// The close callback only raises the static isAdClosed flag; Update picks it up on a later
+    /// frame and runs refreshUI there. Any isReward value raises it; refreshUI rewards only a video
+    /// watched to its end.
     /// </summary>
-    public class CallbackExample:AndroidVideoAdListener
+    public class VideoAdCallback:AndroidVideoAdListener
     { 
         public void onAdClose(String ourBlockId, bool isReward)
         {
             Debug.Log("播放成功: "  + ourBlockId +"   "+ isReward);
             rewarded = isReward;
-            flag = true;
+            isAdClosed = true;
         }
         public void onPlayFailed()
         {
@@ -38,7 +39,7 @@ public class AdsManager : MonoBehaviour {
     }
 
     AndroidAdSdk androidAdSdk = new AndroidAdSdk();
-    CallbackExample callbackExample = new CallbackExample();
+    VideoAdCallback videoAdCallback = new VideoAdCallback();
 
     const string APPKEY = "YOUR_APP_KEY";  //广告聚合提供appkey
     const string InterstitialAd_BLOCKID1 = "YOUR_INTERSTITIAL_BLOCK_ID"; //广告聚合提供插屏广告块ID
@@ -47,7 +48,7 @@ public class AdsManager : MonoBehaviour {
     public void InitializeAds()
     {
         androidAdSdk.initInterstitialAd(APPKEY);
-        androidAdSdk.initVideoAd(APPKEY, callbackExample);
+        androidAdSdk.initVideoAd(APPKEY, videoAdCallback);
 
         // Needs a Transfer component on this same GameObject.
         StartCoroutine(GetComponent<Transfer>().LoadJSON());
@@ -55,10 +56,10 @@ public class AdsManager : MonoBehaviour {
 
     void Update()
     {
-        if (flag)
+        if (isAdClosed)
         {
             refreshUI();
-            flag = false;
+            isAdClosed = false;
         }
     }
 
@@ -105,8 +106,7 @@ public class AdsManager : MonoBehaviour {
     public bool IsReadyIncentivizeAds()
     {
 
-        bool v = androidAdSdk.getVideoAdCacheReady(VideoAd_BLOCKID1);
-        return v;
+        return androidAdSdk.getVideoAdCacheReady(VideoAd_BLOCKID1);
     }
     public void FetchIncentivizeAds()
     {

@@ -1,13 +1,12 @@
-using System;
 using UnityEngine;
 
 public class Fly : MonoBehaviour
 {
 	private string id_index;
-	private bool isT;
-	private float tsp;
-	private float tan;
-	private float tan_0;
+	private bool isHoming;
+	private float speedEase;
+	private float turnTarget;
+	private float turnRate;
 	private float angle;
 	private float speed;
 	private Vector3 target = Vector3.zero;
@@ -17,59 +16,59 @@ public class Fly : MonoBehaviour
 		id_index = i;
 		target = p;
 		// Starts heading 210..249 degrees, down-left, before turning toward the target.
-		angle = 210f + UnityEngine.Random.Range(0, 40);
-		speed = 0.25f + (float)UnityEngine.Random.Range(0, 10) / 100f;
-		tan_0 = 0f;
-		tan = (float)UnityEngine.Random.Range(50, 150) / 10f;
-		tsp = (float)UnityEngine.Random.Range(20, 50) / 1000f + 0.06f;
+		angle = 210f + Random.Range(0, 40);
+		speed = 0.25f + Random.Range(0, 10) / 100f;
+		turnRate = 0f;
+		turnTarget = Random.Range(50, 150) / 10f;
+		speedEase = Random.Range(20, 50) / 1000f + 0.06f;
 		EqualVisual equalVisual = GameObject.Find("EV_Stage").GetComponentInChildren<EqualVisual>();
 		// The target's z is used as an index into the palette, not as depth.
-		base.GetComponent<SpriteRenderer>().color = equalVisual.Color[(int)p.z];
-		this.isT = false;
-		base.Invoke("T", UnityEngine.Random.Range(0.4f, 1.5f));
+		GetComponent<SpriteRenderer>().color = equalVisual.Color[(int)p.z];
+		isHoming = false;
+		Invoke("StartHoming", Random.Range(0.4f, 1.5f));
 	}
 
-	private void T()
+	private void StartHoming()
 	{
-		this.isT = true;
+		isHoming = true;
 	}
 
 	private void Update()
 	{
 		// A zero target means the sprite has not been set up yet or has already arrived.
-		if (!(this.target != Vector3.zero))
+		if (target == Vector3.zero)
 		{
 			return;
 		}
-		if (this.isT)
+		if (isHoming)
 		{
-			float targetAngle = Mathf.Atan2(this.target.y - base.transform.position.y, this.target.x - base.transform.position.x) * 57.29578f;
-			float distance = Vector2.Distance(new Vector2(base.transform.position.x, base.transform.position.y), new Vector2(this.target.x, this.target.y));
-			float deltaAngle = Mathf.DeltaAngle(this.angle, targetAngle);
-			this.angle += deltaAngle * 0.1f;
+			float targetAngle = Mathf.Atan2(target.y - transform.position.y, target.x - transform.position.x) * Mathf.Rad2Deg;
+			float distance = Vector2.Distance(new Vector2(transform.position.x, transform.position.y), new Vector2(target.x, target.y));
+			float deltaAngle = Mathf.DeltaAngle(angle, targetAngle);
+			angle += deltaAngle * 0.1f;
 			if (distance < 1.5f)
 			{
-				this.angle += deltaAngle * 0.35f;
+				angle += deltaAngle * 0.35f;
 			}
 			// Speed is held between 0.15 and 0.2 per frame while homing.
-			this.speed = Mathf.Min(Mathf.Max(distance * 0.01f, 0.15f), 0.2f);
+			speed = Mathf.Min(Mathf.Max(distance * 0.01f, 0.15f), 0.2f);
 			// Snaps when the next step would overshoot, then reveals the hint and destroys itself.
-			if (distance <= this.speed)
+			if (distance <= speed)
 			{
-				base.transform.position = this.target;
-				this.target = Vector3.zero;
-				UnityEngine.Object.Destroy(base.gameObject);
-				GameObject.Find("EV_Stage").GetComponent<StageSet>().ShowTips(this.id_index);
+				transform.position = target;
+				target = Vector3.zero;
+				Destroy(gameObject);
+				GameObject.Find("EV_Stage").GetComponent<StageSet>().ShowTips(id_index);
 			}
 		}
 		else
 		{
-			// During the random delay the turn rate eases toward tan, curling the path, and the
+			// During the random delay the turn rate eases toward its target, curling the path, and the
 			// speed settles toward 0.05.
-			this.tan_0 += (this.tan - this.tan_0) * 0.03f;
-			this.angle += this.tan_0 * -1f;
-			this.speed += (0.05f - this.speed) * this.tsp;
+			turnRate += (turnTarget - turnRate) * 0.03f;
+			angle += turnRate * -1f;
+			speed += (0.05f - speed) * speedEase;
 		}
-		base.transform.position += new Vector3(Mathf.Cos(this.angle * 0.017453292f) * this.speed, Mathf.Sin(this.angle * 0.017453292f) * this.speed, 0f);
+		transform.position += new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad) * speed, Mathf.Sin(angle * Mathf.Deg2Rad) * speed, 0f);
 	}
 }

@@ -54,7 +54,7 @@ public class GameUI : MonoBehaviour
     private int skinid;
     private bool isShowShooting = false;
 
-    Texture2D shoottingTexture;
+    Texture2D screenshotTexture;
 
     private bool isShowPCTI = false;
     private bool isShowRestart = false;
@@ -62,7 +62,7 @@ public class GameUI : MonoBehaviour
 
     public GameObject RemoveAdsDialog;
     public GameObject PCTI_Dialog;
-    private GameObject previousC = null;
+    private GameObject previousSkinBg = null;
 
     private bool isShowRemoveAds = false;
 
@@ -308,7 +308,7 @@ public class GameUI : MonoBehaviour
     public void ShowNewbie()
     {
         GetComponent<Main>().isGameStart = true;
-        newbie1();
+        FadeInNewbie();
         LevelNumber.GetComponent<Text>().DOFade(0,0.1f);
 
         GameObject.Find("Canvas/PlayScene/LevelUI/LvText").GetComponent<Text>().DOFade(0, 0.1f);
@@ -317,7 +317,7 @@ public class GameUI : MonoBehaviour
         
     }
 
-    private void newbie1()
+    private void FadeInNewbie()
     {
         Image im = Newbie.gameObject.transform.Find("bg").gameObject.GetComponent<Image>();
         im.gameObject.SetActive(true);
@@ -554,9 +554,9 @@ public class GameUI : MonoBehaviour
             HintInstruction.transform.Find("tip").GetComponent<Image>().DOFade(0, 0.5f);
             HintInstruction.transform.Find("tip").DOLocalMoveY(0, 0.5f);
             // The close button is already at scale 0, so this tween changes nothing visible. It
-            // only serves to call HideIns once 0.5 s have passed.
+            // only serves to call HideInstruction once 0.5 s have passed.
             HintInstruction.transform.Find("CloseBtn").localScale = Vector3.zero;
-            HintInstruction.transform.Find("CloseBtn").DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(HideIns) ;
+            HintInstruction.transform.Find("CloseBtn").DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(HideInstruction) ;
 
             HintInstruction.transform.Find("LINE").transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.OutBack);
             HintInstruction.transform.Find("LINE2").transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.OutBack);
@@ -567,7 +567,7 @@ public class GameUI : MonoBehaviour
         }
     }
 
-    private void HideIns()
+    private void HideInstruction()
     {
         HintInstruction.gameObject.SetActive(false);
     }
@@ -636,9 +636,9 @@ public class GameUI : MonoBehaviour
                 Color col = CloseShopBtn.GetComponent<Image>().color;
                 col.a = 0.5f;
                 // The close button stays disabled until its 1 s fade-in finishes, through
-                // closeshopable.
+                // EnableCloseShopBtn.
                 CloseShopBtn.GetComponent<Button>().enabled = false;
-                CloseShopBtn.GetComponent<Image>().DOColor(col, 1f).OnComplete(closeshopable);
+                CloseShopBtn.GetComponent<Image>().DOColor(col, 1f).OnComplete(EnableCloseShopBtn);
                 ShopScene.transform.Find("Title").transform.localScale = Vector3.zero;
                 ShopScene.transform.Find("Title").DOScale(Vector3.one, 1f).SetEase(Ease.OutBack);
                 ShopScene.transform.Find("LINE").transform.localScale = new Vector3(0, 1, 0);
@@ -741,12 +741,12 @@ public class GameUI : MonoBehaviour
         ShopScene.gameObject.SetActive(false);
     }
 
-    private void closeshopable()
+    private void EnableCloseShopBtn()
     {
         CloseShopBtn.GetComponent<Button>().enabled = true;
     }
 
-    private void NextBtnActiveFalse()
+    private void HideNextBtn()
     {
         NextBtn.gameObject.SetActive(false);
         GCBtn.gameObject.SetActive(false);
@@ -761,7 +761,7 @@ public class GameUI : MonoBehaviour
         GCBtn.GetComponent<Button>().enabled = false;
         NextBtn.transform.DOLocalMove(new Vector3(0, -666, 0), 0.5f);
         // Both buttons are deactivated after the later of the two tweens completes.
-        GCBtn.transform.DOLocalMove(new Vector3(-200f, -666f, 0) , 0.5f).SetDelay(0.1f).OnComplete(NextBtnActiveFalse);
+        GCBtn.transform.DOLocalMove(new Vector3(-200f, -666f, 0) , 0.5f).SetDelay(0.1f).OnComplete(HideNextBtn);
         if (GameData.instance().pd.level == 0)
         {
             Image im = Newbie.gameObject.transform.Find("bg").gameObject.GetComponent<Image>();
@@ -1086,15 +1086,15 @@ public class GameUI : MonoBehaviour
         GetHint15Btn.GetComponent<Image>().sprite = Tips5Sp;
         InfiniteBtn.gameObject.SetActive(false);
         WatchBtn.gameObject.SetActive(false);
-        StartCoroutine(CloseBtnb());
+        StartCoroutine(EnableCloseShopBtnNextFrame());
     }
 
     private void WatchADFail()
     {
-        StartCoroutine(CloseBtnb());
+        StartCoroutine(EnableCloseShopBtnNextFrame());
     }
 
-    private IEnumerator CloseBtnb()
+    private IEnumerator EnableCloseShopBtnNextFrame()
     {
         // Re-enabling waits one frame instead of happening inside the ad callback. The close
         // button therefore becomes clickable only from the next frame on.
@@ -1114,7 +1114,7 @@ public class GameUI : MonoBehaviour
 
     public void ShoottingScreen()
     {
-        StartCoroutine(Shootting());
+        StartCoroutine(CaptureAtFrameEnd());
     }
 
     private void ShowShootting()
@@ -1149,7 +1149,7 @@ public class GameUI : MonoBehaviour
         }
         // The rect covers the whole screen, so the texture must be at least Screen.width by
         // Screen.height. That holds only while the screen size is unchanged since the capture.
-        Sprite temp = Sprite.Create(shoottingTexture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0.5f, 0.5f));
+        Sprite temp = Sprite.Create(screenshotTexture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0.5f, 0.5f));
 
         GameObject picture = ShareDiglog.gameObject.transform.Find("picture").gameObject;
         GameObject pictureEdge = ShareDiglog.gameObject.transform.Find("pictureEdge").gameObject;
@@ -1201,7 +1201,7 @@ public class GameUI : MonoBehaviour
         ShareDiglog.gameObject.transform.Find("LINE").transform.DOScale(Vector3.one, 1f).SetEase(Ease.OutBack).SetDelay(0.5f);
         // The background and picture become clickable to close only after the line animation ends.
         // HideShootting turns them off again.
-        ShareDiglog.gameObject.transform.Find("LINE1").transform.DOScale(Vector3.one, 1f).SetEase(Ease.OutBack).SetDelay(0.5f).OnComplete(AbleCloseShare);
+        ShareDiglog.gameObject.transform.Find("LINE1").transform.DOScale(Vector3.one, 1f).SetEase(Ease.OutBack).SetDelay(0.5f).OnComplete(EnableCloseShare);
         ShareDiglog.gameObject.transform.Find("Title").transform.localScale = Vector3.zero;
         ShareDiglog.gameObject.transform.Find("Title").DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack).SetDelay(0.35f);
         if (Application.internetReachability == NetworkReachability.NotReachable)
@@ -1219,13 +1219,13 @@ public class GameUI : MonoBehaviour
         }
     }
 
-    private void AbleCloseShare()
+    private void EnableCloseShare()
     {
         ShareDiglog.transform.Find("Background").GetComponent<Button>().interactable = true;
         ShareDiglog.transform.Find("picture").GetComponent<Button>().interactable = true;
     }
 
-    private IEnumerator Shootting()
+    private IEnumerator CaptureAtFrameEnd()
     {
         // ReadPixels has to run after rendering has finished, so the capture waits for the end of
         // the frame. Reading earlier can grab an incomplete back buffer.
@@ -1254,8 +1254,8 @@ public class GameUI : MonoBehaviour
             pictureEdge.transform.DOScale(1, 0.75f).SetEase(Ease.InBack);
         }
         picture.transform.DOLocalMoveY(0, 0.75f).SetEase(Ease.InBack);
-        // Play resumes only when the preview has moved back, through HideS.
-        pictureEdge.transform.DOLocalMoveY(0, 0.75f).SetEase(Ease.InBack).OnComplete(HideS);
+        // Play resumes only when the preview has moved back, through HideShareDialog.
+        pictureEdge.transform.DOLocalMoveY(0, 0.75f).SetEase(Ease.InBack).OnComplete(HideShareDialog);
 
         Twitter.transform.DOScale(Vector3.zero, 0.35f).SetEase(Ease.InBack).SetDelay(0.3f);
         Fb.transform.DOScale(Vector3.zero, 0.35f).SetEase(Ease.InBack).SetDelay(0.15f);
@@ -1275,7 +1275,7 @@ public class GameUI : MonoBehaviour
 
     }
 
-    private void HideS()
+    private void HideShareDialog()
     {
         ShareDiglog.gameObject.SetActive(false);
         GetComponent<Main>().isGameStart = true;
@@ -1296,8 +1296,8 @@ public class GameUI : MonoBehaviour
 
         // ShowShootting builds its preview sprite from this texture, so it needs a capture to have
         // run first. The previous capture's texture is freed.
-        Destroy(shoottingTexture);
-        shoottingTexture = tex;
+        Destroy(screenshotTexture);
+        screenshotTexture = tex;
 
         GetComponent<ExternalManager>().ShareApp(Lean.Localization.LeanLocalization.GetTranslationText("ShareText") + "https://play.google.com/store/apps/details?id=com.elrivik.summation", _path);
     }
@@ -1368,7 +1368,7 @@ public class GameUI : MonoBehaviour
 
     public void RestoreTransaction()
     {
-        // Paging is paused while the dialog or purchase flow runs. clsePCTI turns it back on.
+        // Paging is paused while the dialog or purchase flow runs. ClosePCTI turns it back on.
         GameObject.Find("FingerGestures").GetComponent<PageView>().isAble = false;
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
@@ -1387,7 +1387,7 @@ public class GameUI : MonoBehaviour
         ce.a = 0;
         bgb.GetComponent<Button>().enabled = false;
         // Deactivation waits 0.5 s plus the 0.5 s fade so the closing tweens finish.
-        bgb.GetComponent<Image>().DOColor(ce, 0.5f).OnComplete(clsePCTI).SetDelay(0.5f);
+        bgb.GetComponent<Image>().DOColor(ce, 0.5f).OnComplete(ClosePCTI).SetDelay(0.5f);
         PCTI_Dialog.transform.Find("PCTIText").GetComponent<Text>().DOFade(0, 0.5f);
 
         PCTI_Dialog.transform.Find("LINE").transform.DOScale(new Vector3(0, 1, 0), 0.35f).SetEase(Ease.InBack);
@@ -1404,8 +1404,8 @@ public class GameUI : MonoBehaviour
         ce.a = 0.5f;
         bgb.GetComponent<Button>().enabled = false;
         // The background stays unclickable until the 1 s fade-in finishes. isShowPCTI is cleared
-        // at the same time in closePCTIAble.
-        bgb.GetComponent<Image>().DOColor(ce, 1).OnComplete(closePCTIAble);
+        // at the same time in EnablePCTIBackground.
+        bgb.GetComponent<Image>().DOColor(ce, 1).OnComplete(EnablePCTIBackground);
         PCTI_Dialog.transform.Find("PCTIText").GetComponent<Text>().DOFade(1, 0.35f);
 
         PCTI_Dialog.transform.Find("LINE").transform.localScale = new Vector3(0, 1, 0);
@@ -1423,7 +1423,7 @@ public class GameUI : MonoBehaviour
         PCTI_Dialog.transform.Find("Image").DORotate(new Vector3(0, 0, 90), 0.5f).SetEase(Ease.OutBack);
     }
 
-    private void clsePCTI()
+    private void ClosePCTI()
     {
         PCTI_Dialog.SetActive(false);
         GameObject.Find("FingerGestures").GetComponent<PageView>().isAble = true;
@@ -1443,7 +1443,7 @@ public class GameUI : MonoBehaviour
         }
     }
 
-    private void closePCTIAble()
+    private void EnablePCTIBackground()
     {
         isShowPCTI = false;
         GameObject bgb = PCTI_Dialog.transform.Find("bgbutton").gameObject;
@@ -1478,12 +1478,12 @@ public class GameUI : MonoBehaviour
         isShowRestart = false;
         Color col = new Color();
         col.a = 0;
-        SheetBg.DOColor(col, 0.5f).OnComplete(hideRS);
+        SheetBg.DOColor(col, 0.5f).OnComplete(HideSheet);
 
         RestartSheet.transform.DOLocalMoveY(-1900, 0.5f).SetEase(Ease.InBack);
     }
 
-    private void hideRS()
+    private void HideSheet()
     {
         GameObject.Find("FingerGestures").GetComponent<PageView>().isAble = true;
         RestartSheet.gameObject.SetActive(false);
@@ -1552,7 +1552,7 @@ public class GameUI : MonoBehaviour
         {
             SkinPanel.transform.Find("background").DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).SetDelay(0.2f);
         }
-        SkinPanel.transform.Find("background").DORotate(new Vector3(0, 0, 0), 0.5f).SetEase(Ease.InBack).SetDelay(0.2f).OnComplete(AbleCloseSkin);
+        SkinPanel.transform.Find("background").DORotate(new Vector3(0, 0, 0), 0.5f).SetEase(Ease.InBack).SetDelay(0.2f).OnComplete(HideSkinPanel);
         SkinPanel.transform.Find("scroll/LINE1").transform.DOScale(new Vector3(0, 1, 0), 0.25f).SetEase(Ease.InBack);
         SkinPanel.transform.Find("scroll/LINE2").transform.DOScale(new Vector3(0, 1, 0), 0.25f).SetEase(Ease.InBack);
         SkinPanel.transform.Find("scroll/Title").transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.InBack);
@@ -1574,21 +1574,21 @@ public class GameUI : MonoBehaviour
 
     public void ChooseSkin(int i)
     {
-        if (previousC != null)
+        if (previousSkinBg != null)
         {
-            previousC.transform.localScale = Vector3.one;
-            previousC.GetComponent<Image>().color = Color.white;
+            previousSkinBg.transform.localScale = Vector3.one;
+            previousSkinBg.GetComponent<Image>().color = Color.white;
         }
 
-        // Highlights the chosen skin's background. previousC lets the next call restore the old
-        // one to white and scale 1.
+        // Highlights the chosen skin's background. previousSkinBg lets the next call restore the
+        // old one to white and scale 1.
         SkinPanel.transform.Find("scroll/SkinStyle_" + i + "_bg").localScale = new Vector3(1.02f, 1.02f, 0);
         Color col = new Color();
         col.g = 0.9f;
         col.b = 0.8f;
         col.a = 1;
         SkinPanel.transform.Find("scroll/SkinStyle_" + i + "_bg").GetComponent<Image>().color = col;
-        previousC = SkinPanel.transform.Find("scroll/SkinStyle_" + i + "_bg").gameObject;
+        previousSkinBg = SkinPanel.transform.Find("scroll/SkinStyle_" + i + "_bg").gameObject;
 
         for (int j = 1; j < 5; j++)
         {
@@ -1622,7 +1622,7 @@ public class GameUI : MonoBehaviour
         }
     }
 
-    private void AbleCloseSkin()
+    private void HideSkinPanel()
     {
         SkinPanel.gameObject.SetActive(false);
         GetComponent<Main>().isGameStart = true;
@@ -1654,7 +1654,7 @@ public class GameUI : MonoBehaviour
         Color col = bgb.GetComponent<Image>().color;
         col.a = 0.5f;
         bgb.GetComponent<Button>().enabled = false;
-        bgb.GetComponent<Image>().DOColor(col, 1f).OnComplete(closeRemoveAdable);
+        bgb.GetComponent<Image>().DOColor(col, 1f).OnComplete(EnableRemoveAdsBackground);
         RemoveAdsDialog.transform.Find("Text").GetComponent<Text>().DOFade(1, 0.5f);
 
         RemoveAdsDialog.transform.Find("WordText").GetComponent<Text>().DOFade(1, 0.5f);
@@ -1682,7 +1682,7 @@ public class GameUI : MonoBehaviour
         }
     }
 
-    private void closeRemoveAdable()
+    private void EnableRemoveAdsBackground()
     {
         GameObject bgb = RemoveAdsDialog.transform.Find("bgbutton").gameObject;
         bgb.GetComponent<Button>().enabled = true;
@@ -1775,7 +1775,7 @@ public class GameUI : MonoBehaviour
         }
     }
 
-    private int isAdsMute;
+    private int muteBeforeAds;
 
     /// <summary>
     /// Saves the player's mute value before forcing mute for an ad. ResumeAdsMute restores it. A
@@ -1783,7 +1783,7 @@ public class GameUI : MonoBehaviour
     /// </summary>
     public void AdsMute()
     {
-        isAdsMute = GameData.instance().pd.mute;
+        muteBeforeAds = GameData.instance().pd.mute;
         GameData.instance().pd.mute = 1;
         GameData.instance().UpdateMusicAndSound();
     }
@@ -1792,7 +1792,7 @@ public class GameUI : MonoBehaviour
     {
         // Restores whatever AdsMute saved. Calling it without a prior AdsMute writes the field's
         // default of 0.
-        GameData.instance().pd.mute = isAdsMute;
+        GameData.instance().pd.mute = muteBeforeAds;
         GameData.instance().UpdateMusicAndSound();
     }
 
@@ -1816,7 +1816,7 @@ public class GameUI : MonoBehaviour
         Color col = bgb.GetComponent<Image>().color;
         col.a = 0.5f;
         bgb.GetComponent<Button>().enabled = false;
-        bgb.GetComponent<Image>().DOColor(col, 1f).OnComplete(closePromotionAdable);
+        bgb.GetComponent<Image>().DOColor(col, 1f).OnComplete(EnablePromotionBackground);
 
         PromotionDialog.transform.Find("WordText").GetComponent<Text>().DOFade(1, 0.5f);
 
@@ -1835,7 +1835,7 @@ public class GameUI : MonoBehaviour
         PromotionDialog.transform.Find("Image").DORotate(new Vector3(0, 0, 90), 0.5f).SetEase(Ease.OutBack);
     }
 
-    private void closePromotionAdable()
+    private void EnablePromotionBackground()
     {
         GameObject bgb = PromotionDialog.transform.Find("bgbutton").gameObject;
         bgb.GetComponent<Button>().enabled = true;
@@ -1897,15 +1897,15 @@ public class GameUI : MonoBehaviour
 
         GameObject btn = PromotionDialog.transform.Find("RemoveAdsBtn").gameObject;
         btn.gameObject.transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.InBack);
-        StartCoroutine(CloseBtnPromotionAble());
+        StartCoroutine(EnablePromotionBackgroundNextFrame());
     }
 
     private void PromotionWatchADFail()
     {
-        StartCoroutine(CloseBtnPromotionAble());
+        StartCoroutine(EnablePromotionBackgroundNextFrame());
     }
 
-    private IEnumerator CloseBtnPromotionAble()
+    private IEnumerator EnablePromotionBackgroundNextFrame()
     {
         yield return 0;
         GameObject CloseBtn = PromotionDialog.transform.Find("bgbutton").gameObject;

@@ -21,7 +21,7 @@ public class TimeMode : MonoBehaviour {
     /// challenge.
     /// </summary>
     private bool isWatchAD = true;
-    private float p_time;
+    private float pauseStart;
 
     public void ShowTimeUI() {
         UI.SetActive(true);
@@ -56,7 +56,7 @@ public class TimeMode : MonoBehaviour {
         level++;
         // 20 s plus 3.5 s per level: level 1 gets 23.5 s and level 10 gets 55 s. Relive uses the
         // same formula.
-        GetComponent<TimeMode>().time = 20f + (level * 3.5f);
+        time = 20f + (level * 3.5f);
         popTimeAndLevel(time);
     }
 
@@ -73,12 +73,12 @@ public class TimeMode : MonoBehaviour {
     private void OnApplicationPause(bool pauseStatus) {
         if (pauseStatus) {
             // 保存当前Unity时间系统
-            p_time = Time.realtimeSinceStartup;
+            pauseStart = Time.realtimeSinceStartup;
         } else {
             // 保存当前Unity时间系统便于比较
             float s_time = Time.realtimeSinceStartup;
             // 获取应用程序不是当前前言的时间
-            float PauseTime = s_time - p_time;
+            float PauseTime = s_time - pauseStart;
             // Only a running challenge loses the time. May go below zero; Update then ends the
             // challenge on the next frame.
             if (isStartChallenge) {
@@ -121,7 +121,7 @@ public class TimeMode : MonoBehaviour {
         // Stays disabled until its fade to half alpha finishes, so it cannot be pressed during the
         // first second.
         continueAdableBtn.GetComponent<Button>().enabled = false;
-        continueAdableBtn.GetComponent<Image>().DOColor(color, 1f).OnComplete(closeContinueAdable);
+        continueAdableBtn.GetComponent<Image>().DOColor(color, 1f).OnComplete(EnableContinueBackground);
 
         ContinueDialog.transform.Find("WordText").GetComponent<Text>().DOFade(1f, 0.5f);
         ContinueDialog.transform.Find("LINE").transform.localScale = new Vector3(0, 1f, 0);
@@ -144,7 +144,7 @@ public class TimeMode : MonoBehaviour {
         continueAdBtn.transform.DOScale(Vector3.one, .35f).SetDelay(.2f).SetEase(Ease.OutBack);
     }
 
-    private void closeContinueAdable(){
+    private void EnableContinueBackground(){
         GameObject continueAdableBtn = ContinueDialog.transform.Find("bgbutton").gameObject;
         continueAdableBtn.GetComponent<Button>().enabled = true;
     }
@@ -235,7 +235,7 @@ public class TimeMode : MonoBehaviour {
             ScoreDialog.transform.Find("background").DOScale(Vector3.zero, .5f).SetDelay(.2f).SetEase(Ease.InBack);
         }
         // The dialog is deactivated when this rotation ends, 0.7 s after the call.
-        ScoreDialog.transform.Find("background").DORotate(Vector3.zero, .5f).SetEase(Ease.InBack).OnComplete(HideScoreAble).SetDelay(.2f);
+        ScoreDialog.transform.Find("background").DORotate(Vector3.zero, .5f).SetEase(Ease.InBack).OnComplete(HideScoreDialog).SetDelay(.2f);
         ScoreDialog.transform.Find("LINE").DOScale(new Vector3(0, 1f, 0), .35f).SetEase(Ease.InBack);
 
         menuBtn.transform.DOScale(Vector3.zero, .5f).SetEase(Ease.InBack);
@@ -243,7 +243,7 @@ public class TimeMode : MonoBehaviour {
         GCBtn.transform.DOScale(Vector3.zero, .5f).SetEase(Ease.InBack);
     }
 
-    private void HideScoreAble(){
+    private void HideScoreDialog(){
         ScoreDialog.gameObject.SetActive(false);
     }
 
@@ -266,8 +266,8 @@ public class TimeMode : MonoBehaviour {
         isWatchAD = false;
         isStartChallenge = true;
         // The ad's time in the background does not count against the new countdown.
-        p_time = Time.realtimeSinceStartup;
-        GetComponent<TimeMode>().time = 20f + (level * 3.5f);
+        pauseStart = Time.realtimeSinceStartup;
+        time = 20f + (level * 3.5f);
         popTimeAndLevel(time);
         HideContinueDialog();
     }
