@@ -157,12 +157,12 @@ public class EquationManager : MonoBehaviour
 	{
 		EqualData newData = new EqualData();
 		
-		int isNode = -1;
-		newData.Initialize (strdata, out isNode);
+		int nodeDataID = -1;
+		newData.Initialize (strdata, out nodeDataID);
 
-		if (isNode != -1) 
+		if (nodeDataID != -1) 
 		{
-			newData.Node = GetDataByID(isNode);
+			newData.Node = GetDataByID(nodeDataID);
 		}
 		
 		pool.Add(newData);
@@ -211,7 +211,7 @@ public class EquationManager : MonoBehaviour
 
 		List<int> messupUnits = new List<int>();
 		
-		List<EqualMessupData> messUpEquaitons = new List<EqualMessupData>();
+		List<EqualMessupData> messUpEquations = new List<EqualMessupData>();
 
 		List<int> solveIDs = new List<int>();
 		List<int> solveValues = new List<int>();
@@ -237,7 +237,7 @@ public class EquationManager : MonoBehaviour
 			messUpData.elementsArr[0] = elementA;
 			messUpData.elementsArr[1] = messUpData.value - elementA;
 
-			messUpEquaitons.Add(messUpData); 
+			messUpEquations.Add(messUpData); 
 			solveValues.Add(messUpData.value);
 
 
@@ -275,7 +275,7 @@ public class EquationManager : MonoBehaviour
 
 		for(int i = 0; i<messupNum; i++)
 		{
-			EqualMessupData messUpData = messUpEquaitons[i];
+			EqualMessupData messUpData = messUpEquations[i];
 			if(equationPool.Count == 0)
 				return false;
 
@@ -284,19 +284,19 @@ public class EquationManager : MonoBehaviour
 			while(isSolve)
 			{
 				EqualData data = equationPool[Random.Range(0, equationPool.Count)];
-				int zore = 0;
+				int zeroCount = 0;
 				for(int j = 0; j < data.Length; j++)
 				{
 					int val = data.GetValueByElementIndex(j);
 					if(val == 0)
-						zore++;
+						zeroCount++;
 				}
 				
 				equationPool.Remove(data);
 				
 				// Only an equation whose two shown values are both still 0 (reset above, or via
 				// its linked node) can take a target; linked slots write through to the node.
-				if(zore == 2)
+				if(zeroCount == 2)
 				{
 					solveIDs.Add(data.ID);
 					data.Value = messUpData.value;
@@ -345,7 +345,7 @@ public class EquationManager : MonoBehaviour
 						// slots; e.g. 4 decoys and 8 free slots gives 0.5. Once the slots run out
 						// the divisor reaches zero, and the float result is infinity or NaN, not
 						// an exception.
-						float rate = (float)messupUnits.Count/(float)(elementsNum-elementsID);
+						float rate = (float)messupUnits.Count/(elementsNum-elementsID);
 						if(Random.value < rate)
 						{
 							int index = Random.Range(0, messupUnits.Count);
@@ -507,11 +507,9 @@ public class EquationManager : MonoBehaviour
 	
 	int RandomStraightAndScatter()
 	{		
-		int LinkBowlCount = LinkBowl.Count;
-		
 		// Chance of drawing from the run equals remaining run digits over remaining slots, so the
 		// whole run tends to be placed by the final slot.
-		float rate = (float)LinkBowlCount/(float)(elementsNum-elementsID);
+		float rate = (float)LinkBowl.Count/(elementsNum-elementsID);
 		
 		if(ValidBowl.Count > 0 && Random.value > rate)
 		{
@@ -592,7 +590,7 @@ public class EquationManager : MonoBehaviour
 		}
 	}
 	
-	// generete new equation
+	// generate new equation
 	public EqualData GenerateEquation(int length)
 	{
 		EqualData data = new EqualData();
@@ -648,10 +646,10 @@ public class EqualData
 	public int NodeID;
 	public int[] LinkNum;
 
-	//color varible
+	//color variable
 	public float colorAngle;
 	
-	public void Initialize(string data, out int isNode)
+	public void Initialize(string data, out int nodeDataID)
 	{
 		string[] splitArray = data.Split(new char[]{'/'});
 		
@@ -661,9 +659,9 @@ public class EqualData
 		// "value,parentID,index" next, then operators, then "node,nodeIndex,nodeID,link...".
 		// Serialize writes the same layout.
 		string[] headerArray = header.Split(new char[]{','});
-		ID = int.Parse(headerArray[0].ToString());
-		Value = int.Parse(headerArray[1].ToString());
-		Length = int.Parse(headerArray[2].ToString());
+		ID = int.Parse(headerArray[0]);
+		Value = int.Parse(headerArray[1]);
+		Length = int.Parse(headerArray[2]);
 		
 		// element data
 		string elementsData = splitArray[1];
@@ -674,9 +672,9 @@ public class EqualData
 		while(i<Length)
 		{
 			EqualElementsData element = new EqualElementsData();
-			element.ElementsValue = int.Parse(elementsDataArr[j].ToString());
-			element.ParentID = int.Parse(elementsDataArr[j+1].ToString());
-			element.Index = int.Parse(elementsDataArr[j+2].ToString());
+			element.ElementsValue = int.Parse(elementsDataArr[j]);
+			element.ParentID = int.Parse(elementsDataArr[j+1]);
+			element.Index = int.Parse(elementsDataArr[j+2]);
 			
 			ElementsData[i] = element;
 			
@@ -690,7 +688,7 @@ public class EqualData
 		OperatorArr = new int[Length-1];
 		for(int k = 0; k<Length-1; k++)
 		{
-			OperatorArr[k] = int.Parse(operatorStringArr[k].ToString());
+			OperatorArr[k] = int.Parse(operatorStringArr[k]);
 		}
 		
 		// elements node data
@@ -699,24 +697,24 @@ public class EqualData
 		// The literal "null" means there is no linked node; otherwise it holds the node equation's
 		// ID, resolved by Register through GetDataByID, which gives null if that equation is not
 		// yet in the pool.
-		if(completeArr[0].ToString() != "null")
+		if(completeArr[0] != "null")
 		{
-			isNode = int.Parse(completeArr[0].ToString());
+			nodeDataID = int.Parse(completeArr[0]);
 		}
 		else
 		{
-			isNode = -1;
+			nodeDataID = -1;
 		}
-		NodeDataIndex = int.Parse(completeArr[1].ToString());
-		NodeID = int.Parse(completeArr[2].ToString());
+		NodeDataIndex = int.Parse(completeArr[1]);
+		NodeID = int.Parse(completeArr[2]);
 		LinkNum = new int[Length];
 		for(int k = 0; k<Length; k++)
 		{
-			LinkNum[k] = int.Parse(completeArr[3+k].ToString());
+			LinkNum[k] = int.Parse(completeArr[3+k]);
 		}
 	}
 	
-	// serilaize
+	// serialize
 	public string Serialize()
 	{
 		//header+element+operator+node
@@ -733,7 +731,7 @@ public class EqualData
 		}
 		data = data.TrimEnd(new char[]{','})+"/";
 
-		//opeartor
+		//operator
 		for(int i = 0; i<OperatorArr.Length; i++)
 		{
 			data = data + OperatorArr[i].ToString() + ",";
@@ -801,7 +799,6 @@ public class EqualData
 		}
 		else
 		{
-			ElementsData[i] = null;
 			ElementsData[i] = data;
 		}
 	}
