@@ -7,58 +7,57 @@ public class ShortDataTool : MonoBehaviour {
     public ShortDataTool() {
     }
 
-    public void aaa() {
+    public void PrintSamples() {
         Number num1 = new Number("01");
         Number num2 = new Number("01234567");
         Number num3 = new Number("0123456789ABCDEF");
         Number num4= new Number("爹妈说名字太长躲在树后面会被部落发现");
         Number num5 = new Number("0123456789abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ");
 
-        // Each stars2 token is looked up in ss and replaced by the str1 character at the same
-        // index; "-" takes the next character too and "n" takes four, so "-1" and "null" stay
-        // whole, while "21" is read as "2" then "1".
-        string stars2 = "7,4,0@0,7,3/8,4,1,8,3,0,4,4,0/1,1/null,0,0,1,1,1#6,0,2$1,5,2/7,2,0,-1,1,1/1/0,2,1,0,0#6,10,3$2,21,3/0,0,1,6,3,1,-1,2,2/1,1/0,0,1,0,0,0#0,2,1$3,14,3/5,0,0,9,2,1,-1,3,2/1,1/0,1,1,0,1,0#0,4,1$4,18,3/2,0,2,7,6,0,-1,4,2/1,1/3,1,1,1,1,0#4,10,3$5,10,2/3,1,0,-1,5,1/1/4,1,1,0,0#0,6,1$6,11,2/2,5,0,-1,6,1/1/4,0,1,0,0#0,8,1";
-        string stars3 = "-1_0_1_2_3_4_5_6_7_8_9_10_11_12_13_14_15_16_17_18_19_20_21_22_23_24_25_26_27_@_/_null_#_$_,";
-        string str1 = "0123456789abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
-        string[] s2 = stars3.Split('_');
-        List<string> ss = new List<string>();
-        foreach (string item in s2) {
-            ss.Add(item);
+        // Each board token is looked up in tokens and replaced by the symbol at the same index;
+        // "-" takes the next character too and "n" takes four, so "-1" and "null" stay whole,
+        // while "21" is read as "2" then "1".
+        string board = "7,4,0@0,7,3/8,4,1,8,3,0,4,4,0/1,1/null,0,0,1,1,1#6,0,2$1,5,2/7,2,0,-1,1,1/1/0,2,1,0,0#6,10,3$2,21,3/0,0,1,6,3,1,-1,2,2/1,1/0,0,1,0,0,0#0,2,1$3,14,3/5,0,0,9,2,1,-1,3,2/1,1/0,1,1,0,1,0#0,4,1$4,18,3/2,0,2,7,6,0,-1,4,2/1,1/3,1,1,1,1,0#4,10,3$5,10,2/3,1,0,-1,5,1/1/4,1,1,0,0#0,6,1$6,11,2/2,5,0,-1,6,1/1/4,0,1,0,0#0,8,1";
+        string tokenText = "-1_0_1_2_3_4_5_6_7_8_9_10_11_12_13_14_15_16_17_18_19_20_21_22_23_24_25_26_27_@_/_null_#_$_,";
+        string symbols = "0123456789abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
+        string[] tokenArray = tokenText.Split('_');
+        List<string> tokens = new List<string>();
+        foreach (string item in tokenArray) {
+            tokens.Add(item);
         }
 
-        string stars4 = string.Empty;
-        for (int i = 0; i < stars2.Length; i++) {
-            string s = stars2.Substring(i, 1);
+        string shortBoard = string.Empty;
+        for (int i = 0; i < board.Length; i++) {
+            string s = board.Substring(i, 1);
             if (s == "-") {
-                s = stars2.Substring(i, 2);
+                s = board.Substring(i, 2);
                 i++;
             }
 
             if (s == "n") {
-                s = stars2.Substring(i, 4);
+                s = board.Substring(i, 4);
                 i = i + 3;
             }
-            // A token missing from ss gives index -1, and str1[-1] throws.
-            int index = ss.IndexOf(s);
-            stars4 += str1[index];
+            // A token missing from tokens gives index -1, and symbols[-1] throws.
+            int index = tokens.IndexOf(s);
+            shortBoard += symbols[index];
         }
-        print(stars4);
+        print(shortBoard);
 
-        string stars5 = string.Empty;
-        for (int i = 0; i < stars4.Length; i++) {
-            // Reverse mapping: each character turns back into its token, so stars5 rebuilds
-            // stars2.
-            stars5 += ss[str1.IndexOf(stars4[i])];
+        string longBoard = string.Empty;
+        for (int i = 0; i < shortBoard.Length; i++) {
+            // Reverse mapping: each character turns back into its token, so longBoard rebuilds board.
+            longBoard += tokens[symbols.IndexOf(shortBoard[i])];
         }
-        print(stars5);
+        print(longBoard);
 
         string hex16 = "FFFFFFFFFFFFFFF3131cdafde";
         string result = string.Empty;
 
         // Chunks of 15 hex digits are 60 bits, which Convert.ToInt64 reads as a positive long; 16
         // Fs would come back negative. This 25-digit input splits into 15 + 10 digits.
-        List<string> strashtable = SplitHex16StingWithLength(hex16, 15);
-        foreach (string s in strashtable) {
+        List<string> chunks = SplitHex16StringWithLength(hex16, 15);
+        foreach (string s in chunks) {
             result += "-" + num5.ToString(Convert.ToInt64(s, 16));
         }
         print("转换前16进制字符串：" + hex16);
@@ -81,7 +80,7 @@ public class ShortDataTool : MonoBehaviour {
     /// </summary>
     /// <param name="strHex16">一个16进制字符串</param>
     /// <param name="MaxLength">分割给定的长度</param>
-    public List<string> SplitHex16StingWithLength(string strHex16, int MaxLength) {
+    public List<string> SplitHex16StringWithLength(string strHex16, int MaxLength) {
         string str0 = string.Empty;
         List<string> listStr = new List<string>();
         // The last chunk holds the remainder: length 25 with MaxLength 15 gives chunks of 15 and
@@ -106,7 +105,7 @@ public class ShortDataTool : MonoBehaviour {
         return listStr;
     }
 
-    private void APrint(long number, Number adapter) {
+    private void PrintConversion(long number, Number adapter) {
         Debug.Log("输入数字:" + number);
         Debug.Log("规则：" + adapter.Characters + "\t 进制：" + adapter.Length);
         var k = adapter.ToString(number);
@@ -151,9 +150,9 @@ class Number {
         // with one the loop never ends, and with none it divides by zero. Example: 255 with
         // "0123456789ABCDEF" gives "FF".
         while (_number > 0) {
-            long _reminder = _number % Length;
+            long _remainder = _number % Length;
             _number = Math.Abs(_number/Length);
-            string ascii = Characters[Convert.ToInt32(_reminder)].ToString();
+            string ascii = Characters[Convert.ToInt32(_remainder)].ToString();
             result.Insert(0, ascii);
         }
 
@@ -171,10 +170,9 @@ class Number {
         // are skipped without taking a position. Example: "FF" in base 16 is 15 + 15*16 = 255.
         Array.Reverse(s);
         char m;
-        var stringChars = s;
-        string str1 = new string(stringChars);
-        for (int i = 0; i < str1.Length; i++) {
-            m = str1[i];
+        string reversed = new string(s);
+        for (int i = 0; i < reversed.Length; i++) {
+            m = reversed[i];
             if (Characters.Contains(m.ToString())) {
                 result = result + (Characters.IndexOf(m) * (long)Math.Pow(Length, length));
                 length++;

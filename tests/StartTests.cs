@@ -199,7 +199,7 @@ public class StartTests
             Assert.Equal(30, GameObject.Find("ShadowSprite/shadow").transform.eulerAngles.z, 1);
             StringWriter output = new StringWriter();
             System.Console.SetOut(output);
-            p.Do("send ShortDataTool ShortDataTool aaa");
+            p.Do("send ShortDataTool ShortDataTool PrintSamples");
             System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
             Assert.Contains("fffffffffffffff3131cdafde", output.ToString());
         }
