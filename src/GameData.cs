@@ -10,7 +10,7 @@ public class GameData
 
     public bool isDebug; //調整Debug模式
     bool debug_isiPad = false; //數字要設 假的iPad position
-	public bool isEevryplayEnable;
+	public bool isEveryplayEnable;
 
     public string APPID = "1219879009";
 
@@ -145,7 +145,6 @@ public class GameData
     //自訂編輯器記錄檔案路徑load
     public string LoadEditorData()
     {
-        StreamReader sr = null;
         // If no EditorData asset exists, editorData is null.
         TextAsset editorData = Resources.Load("EditorData") as TextAsset;
         return editorData.text;

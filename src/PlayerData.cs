@@ -33,9 +33,9 @@ public class PlayerData  {
     public string serialize()
     {
         string data;
-        if (UnityEngine.GameObject.Find("Script").GetComponent<Main>().mode == Main.PlayMode.Level)
+        if (GameObject.Find("Script").GetComponent<Main>().mode == Main.PlayMode.Level)
         {
-            data = UnityEngine.GameObject.Find("Script").GetComponent<Main>().GetSaveData();
+            data = GameObject.Find("Script").GetComponent<Main>().GetSaveData();
             // "default,0,0,0" counts as no level progress, so the previous data is kept.
             if (data == "default,0,0,0")
             {
@@ -48,7 +48,7 @@ public class PlayerData  {
         }
         this.data = data;
         string pool=string.Empty;
-        pdTipsPool = UnityEngine.GameObject.Find("Script").GetComponent<Main>().EM.tipsPool;
+        pdTipsPool = GameObject.Find("Script").GetComponent<Main>().EM.tipsPool;
         if (pdTipsPool != null)
         {
             foreach (string s in pdTipsPool)
@@ -80,7 +80,7 @@ public class PlayerData  {
 		lockdata=lockdata.TrimEnd(new char[]{','});
         // The field order must match initialize's indices 0–7. For example:
         // "4^3^1^d^a,b^1^0^0,1,1,1".
-        return tips.ToString() + "^" + level.ToString() + "^" + AD.ToString() + "^" + data + "^"+ pool+"^" + firstHint.ToString() + "^" + skinID.ToString()+"^" + lockdata.ToString();
+        return tips.ToString() + "^" + level.ToString() + "^" + AD.ToString() + "^" + data + "^"+ pool+"^" + firstHint.ToString() + "^" + skinID.ToString()+"^" + lockdata;
     }
 
     public void initialize(string str)
@@ -101,11 +101,11 @@ public class PlayerData  {
         firstHint = int.Parse(arr[5]);
         skinID = int.Parse(arr[6]);
         string lockdata=arr[7];
-        string[] tipskin=lockdata.Split(',');
+        string[] lockList=lockdata.Split(',');
         skinlock=new List<int>();
         // Exactly four lock values are read; fewer throws and extras are ignored.
         for(int i=0;i<4;i++){
-            skinlock.Add(int.Parse(tipskin[i]));
+            skinlock.Add(int.Parse(lockList[i]));
         }
     }
 
@@ -122,6 +122,6 @@ public class PlayerData  {
         if(arr.Length>1)
         mute = int.Parse(arr[1]);       //解決向前相容問題，記錄檔原本沒有存音量，但玩家卻要玩新版，old plaer file will crash,因此找不到原本鍵{音樂,100}的值
         // This requires an object named "Script" with a GameUI component.
-        UnityEngine.GameObject.Find("Script").GetComponent<GameUI>().UpdateMusicUI();
+        GameObject.Find("Script").GetComponent<GameUI>().UpdateMusicUI();
     }
 }

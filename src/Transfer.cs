@@ -15,7 +15,7 @@ public class Transfer : MonoBehaviour {
         if (!string.IsNullOrEmpty(www.error)) {
             Debug.Log(www.error);
         } else {
-            js =  JsonUtility.FromJson<JSON_Status>(www.text.ToString());
+            js =  JsonUtility.FromJson<JSON_Status>(www.text);
         }
     }
 }
