@@ -389,9 +389,9 @@ public class EqualVisual : MonoBehaviour {
 			// Delayed to match the check sound, so the balanced colours appear as the dot bounce
 			// is under way; a skin change restyles at once, as the unbalanced branch does.
 			if (layoutAnimationTime == 0)
-				mystyle();
+				UpdateStyle();
 			else
-				Invoke("mystyle", 0.25f);
+				Invoke("UpdateStyle", 0.25f);
         }
         else
         {
@@ -416,7 +416,7 @@ public class EqualVisual : MonoBehaviour {
 			{
 				transform.Find("dot").localScale = new Vector3(1f, 1f, 0);
 			}
-			mystyle();
+			UpdateStyle();
 		}
 		// Must stay the last step so the next Layout compares against this call's result.
 		previousEqual = data.isEqual();
@@ -433,7 +433,7 @@ public class EqualVisual : MonoBehaviour {
 	}
 
 	//樣式轉換
-	void mystyle()
+	void UpdateStyle()
 	{
 		// The palette colour set here on ValueSp/BG is read back by the skin methods below as
 		// myColor, so it must be assigned before they run.
@@ -459,7 +459,7 @@ public class EqualVisual : MonoBehaviour {
 		}
 		if (GameData.instance().pd.skinID == 1)
 		{
-			windmill();
+			windmillStyle();
 		}
 		if (GameData.instance().pd.skinID == 2)
 		{
@@ -659,7 +659,7 @@ public class EqualVisual : MonoBehaviour {
 
 
 	//轉換為風車樣式
-	void windmill()
+	void windmillStyle()
 	{
 		Value_Ins.transform.Find("BG/windmill").gameObject.SetActive(true);
 		Value_Ins.transform.Find("BG/circle").gameObject.SetActive(false);
@@ -809,9 +809,9 @@ public class EqualVisual : MonoBehaviour {
 
 			if (i < data.Length - 1)
 			{
-				GameObject eqd = transform.Find("nodebackground" + i).gameObject;
-				iTween.ScaleTo(eqd, iTween.Hash("scale", Vector3.zero, "time", 0.5f, "easetype", iTween.EaseType.easeInOutQuint));
-				iTween.MoveTo(eqd, iTween.Hash("x", 0f, "y", 0f, "islocal", true, "time", 0.5f, "easetype", iTween.EaseType.easeInOutQuint));
+				GameObject nodeBackground = transform.Find("nodebackground" + i).gameObject;
+				iTween.ScaleTo(nodeBackground, iTween.Hash("scale", Vector3.zero, "time", 0.5f, "easetype", iTween.EaseType.easeInOutQuint));
+				iTween.MoveTo(nodeBackground, iTween.Hash("x", 0f, "y", 0f, "islocal", true, "time", 0.5f, "easetype", iTween.EaseType.easeInOutQuint));
 			}
 		}
 
@@ -852,7 +852,7 @@ public class EqualVisual : MonoBehaviour {
 		Invoke("replaceIcon",2.0f);
 
 		//绽放花瓣
-		float ds = Random.value * 360;
+		float startAngle = Random.value * 360;
 		for(int i = 0; i < 8; i++)
         {
 			GameObject bloom = new GameObject();
@@ -874,7 +874,7 @@ public class EqualVisual : MonoBehaviour {
 			// still moving outward.
 			iTween.ScaleTo(bloom, iTween.Hash("scale",new Vector3(0.2f,0.2f,0),"time",0.35f, "easetype", iTween.EaseType.easeOutCirc, "delay", 0.2f+ 0.025f * i));
 			iTween.ScaleTo(bloom, iTween.Hash("scale", Vector3.zero, "time", 0.5f, "easetype", iTween.EaseType.easeInCirc, "delay", 0.55f + 0.025f * i));
-			iTween.MoveTo(bloom, iTween.Hash("position", new Vector3( Mathf.Cos((ds + i * 45)* Mathf.Deg2Rad)*0.8f, Mathf.Sin((ds + i * 45) * Mathf.Deg2Rad)*0.8f, 0)+value.transform.localPosition , "time", 1f, "islocal", true, "delay", 0.2f + 0.025f * i));
+			iTween.MoveTo(bloom, iTween.Hash("position", new Vector3( Mathf.Cos((startAngle + i * 45)* Mathf.Deg2Rad)*0.8f, Mathf.Sin((startAngle + i * 45) * Mathf.Deg2Rad)*0.8f, 0)+value.transform.localPosition , "time", 1f, "islocal", true, "delay", 0.2f + 0.025f * i));
 		}
 	}
 
