@@ -12,7 +12,7 @@ public class EquationManager : MonoBehaviour
 	public List<string> hidePool = new List<string>();
 	
 	public int elementsNum;
-	int elementsID;
+	int elementsPlaced;
 	int range;
 
 	private List<int> BigBowl = new List<int>();
@@ -32,7 +32,7 @@ public class EquationManager : MonoBehaviour
 	void CountElementsNumber()
 	{
 		elementsNum = 0;
-		elementsID = 0;
+		elementsPlaced = 0;
 		
 		for(int i = 0; i < pool.Count; i++)
 		{
@@ -304,7 +304,7 @@ public class EquationManager : MonoBehaviour
 
 					// Counts the placed slots so the decoy rate below is spread over the slots
 					// still to fill.
-					elementsID = elementsID+data.Length;
+					elementsPlaced = elementsPlaced+data.Length;
 					
 					for(int j = 0; j < messUpData.length; j++)
 					{
@@ -345,7 +345,7 @@ public class EquationManager : MonoBehaviour
 						// slots; e.g. 4 decoys and 8 free slots gives 0.5. Once the slots run out
 						// the divisor reaches zero, and the float result is infinity or NaN, not
 						// an exception.
-						float rate = (float)messupUnits.Count/(elementsNum-elementsID);
+						float rate = (float)messupUnits.Count/(elementsNum-elementsPlaced);
 						if(Random.value < rate)
 						{
 							int index = Random.Range(0, messupUnits.Count);
@@ -366,7 +366,7 @@ public class EquationManager : MonoBehaviour
 
 							data.ElementsData[j].ElementsValue = value;
 						}
-						elementsID++;
+						elementsPlaced++;
 					}
 					// Linked slots (-1) add the node's value, so Value stays the true sum.
 					data.Value += data.GetValueByElementIndex(j);
@@ -471,7 +471,7 @@ public class EquationManager : MonoBehaviour
 			{
 				value = RandomStraightAndScatter();
 				
-				elementsID++;
+				elementsPlaced++;
 				data.ElementsData[i].ElementsValue = value;
 				
 				BigBowl.Add(value);
@@ -509,7 +509,7 @@ public class EquationManager : MonoBehaviour
 	{		
 		// Chance of drawing from the run equals remaining run digits over remaining slots, so the
 		// whole run tends to be placed by the final slot.
-		float rate = (float)LinkBowl.Count/(elementsNum-elementsID);
+		float rate = (float)LinkBowl.Count/(elementsNum-elementsPlaced);
 		
 		if(ValidBowl.Count > 0 && Random.value > rate)
 		{
