@@ -113,15 +113,15 @@ public class TimeMode : MonoBehaviour {
         ContinueDialog.gameObject.SetActive(true);
         GameObject continueBtn = ContinueDialog.transform.Find("CloseBtn").gameObject;
         GameObject continueAdBtn = ContinueDialog.transform.Find("PlayADBtn").gameObject;
-        GameObject continueAdableBtn = ContinueDialog.transform.Find("bgbutton").gameObject;
+        GameObject continueBgBtn = ContinueDialog.transform.Find("bgbutton").gameObject;
         continueBtn.SetActive(false);
         continueAdBtn.SetActive(false);
-        Color color = continueAdableBtn.GetComponent<Image>().color;
+        Color color = continueBgBtn.GetComponent<Image>().color;
         color.a = .5f;
         // Stays disabled until its fade to half alpha finishes, so it cannot be pressed during the
         // first second.
-        continueAdableBtn.GetComponent<Button>().enabled = false;
-        continueAdableBtn.GetComponent<Image>().DOColor(color, 1f).OnComplete(EnableContinueBackground);
+        continueBgBtn.GetComponent<Button>().enabled = false;
+        continueBgBtn.GetComponent<Image>().DOColor(color, 1f).OnComplete(EnableContinueBackground);
 
         ContinueDialog.transform.Find("WordText").GetComponent<Text>().DOFade(1f, 0.5f);
         ContinueDialog.transform.Find("LINE").transform.localScale = new Vector3(0, 1f, 0);
@@ -145,22 +145,22 @@ public class TimeMode : MonoBehaviour {
     }
 
     private void EnableContinueBackground(){
-        GameObject continueAdableBtn = ContinueDialog.transform.Find("bgbutton").gameObject;
-        continueAdableBtn.GetComponent<Button>().enabled = true;
+        GameObject continueBgBtn = ContinueDialog.transform.Find("bgbutton").gameObject;
+        continueBgBtn.GetComponent<Button>().enabled = true;
     }
 
     public void HideContinueDialog() {
         GameObject continueBtn = ContinueDialog.transform.Find("CloseBtn").gameObject;
         GameObject continueAdBtn = ContinueDialog.transform.Find("PlayADBtn").gameObject;
-        GameObject continueAdableBtn = ContinueDialog.transform.Find("bgbutton").gameObject;
+        GameObject continueBgBtn = ContinueDialog.transform.Find("bgbutton").gameObject;
         ContinueDialog.transform.Find("WordText").GetComponent<Text>().DOFade(0f, 0.5f);
         ContinueDialog.transform.Find("LINE").DOScale(new Vector3(0, 1f, 0), .35f).SetEase(Ease.InBack);
-        Color color = continueAdableBtn.GetComponent<Image>().color;
+        Color color = continueBgBtn.GetComponent<Image>().color;
         color.a = 0f;
         // The dialog is deactivated only after the 0.5 s delay plus the 0.5 s fade, after the
         // other closing tweens have run.
-        continueAdableBtn.GetComponent<Image>().DOColor(color, .5f).OnComplete(HideContinue).SetDelay(.5f);
-        continueAdableBtn.GetComponent<Button>().enabled = false;
+        continueBgBtn.GetComponent<Image>().DOColor(color, .5f).OnComplete(HideContinue).SetDelay(.5f);
+        continueBgBtn.GetComponent<Button>().enabled = false;
         ContinueDialog.transform.Find("Image").DOScale(Vector3.zero, .35f).SetEase(Ease.InBack).SetDelay(.2f);
         ContinueDialog.transform.Find("Image").DORotate(new Vector3(0, 0, 0), .35f).SetEase(Ease.InBack).SetDelay(.2f);
         
